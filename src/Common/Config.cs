@@ -201,7 +201,7 @@ namespace Core.Common{
 			get
 			{
 				if(doneOncePath == "")
-					doneOncePath = CommonAppDataPath+String.Format("\\settings\\{0}-DoneOnce{1}.txt", Environment.UserName.ToUpper(), VersionNumber); 
+					doneOncePath = CommonAppDataPath+String.Format("\\Settings\\{0}-DoneOnce{1}.txt", Environment.UserName.ToUpper(), VersionNumber); 
             
 				return doneOncePath;
 			}
@@ -213,7 +213,7 @@ namespace Core.Common{
 			get
 			{
 				if(topicsPath == "")
-					topicsPath = CommonAppDataPath+"\\references\\topics.BIX"; 
+					topicsPath = CommonAppDataPath+"\\References\\topics.BIX"; 
             
 				return topicsPath;
 			}
@@ -225,7 +225,7 @@ namespace Core.Common{
 			get
 			{
 				if(strongsPath == "")
-					strongsPath = CommonAppDataPath+"\\references\\strong.BIX"; 
+					strongsPath = CommonAppDataPath+"\\References\\strong.BIX"; 
             
 				return strongsPath;
 			}
@@ -237,7 +237,7 @@ namespace Core.Common{
 			get
 			{
 				if(mornEvePath == "")
-					mornEvePath = CommonAppDataPath+"\\commentaries\\morneve.BIX"; 
+					mornEvePath = CommonAppDataPath+"\\Commentaries\\morneve.BIX"; 
             
 				return mornEvePath;
 			}

@@ -220,7 +220,7 @@ namespace Core.Common
 
             try
             {
-                string[] dirList = { Path.Combine(Config.CommonAppDataPath,"bibles"),
+                string[] dirList = { Path.Combine(Config.CommonAppDataPath,"Bibles"),
                                      Path.Combine(Config.CommonAppDataPath,"Commentaries"),
                                      Path.Combine(Config.CommonAppDataPath,"References")};
 
@@ -338,9 +338,9 @@ namespace Core.Common
                 Random rnd = new Random(seed);
 
 
-                // The "oktodelete" folder is not created here. If it is missing, CreateText throws
+                // The "OkToDelete" folder is not created here. If it is missing, CreateText throws
                 // and the user sees the message below.
-                string filename = Config.CommonAppDataPath + @"\oktodelete\Note-" + rnd.Next().ToString() + ".doc";
+                string filename = Config.CommonAppDataPath + @"\OkToDelete\Note-" + rnd.Next().ToString() + ".doc";
                 StreamWriter sw = File.CreateText(filename);
                 sw.Write(Text);
                 sw.Close();
@@ -665,7 +665,7 @@ namespace Core.Common
 
                 // Spaces are encoded as %20 and backslashes are flipped so the path is a valid
                 // file URL.
-                sw.Write("<head><link rel='stylesheet' href='file:///" + Config.CommonAppDataPath.Replace(@"\", "/").Replace(" ", "%20") + "/settings/Style.css' type='text/css'></head>" + "<body>\n");
+                sw.Write("<head><link rel='stylesheet' href='file:///" + Config.CommonAppDataPath.Replace(@"\", "/").Replace(" ", "%20") + "/Settings/Style.css' type='text/css'></head>" + "<body>\n");
                 sw.Write(HTML + "</body>");
                 sw.Close();
 
@@ -726,7 +726,7 @@ namespace Core.Common
 
                 StreamWriter sw = new StreamWriter(myContentPath, false, myEncoding);
 
-                sw.Write("<head><link rel='stylesheet' href='file:///" + Config.CommonAppDataPath.Replace(@"\", "/").Replace(" ", "%20") + "/settings/Style.css' type='text/css'></head>" + "<body leftmargin=0 topmargin=0 marginwidth=0 marginheight=0>\n");
+                sw.Write("<head><link rel='stylesheet' href='file:///" + Config.CommonAppDataPath.Replace(@"\", "/").Replace(" ", "%20") + "/Settings/Style.css' type='text/css'></head>" + "<body leftmargin=0 topmargin=0 marginwidth=0 marginheight=0>\n");
                 sw.Write(HTML + "</body>");
                 sw.Close();
 
@@ -791,7 +791,7 @@ namespace Core.Common
 
         #region CSS Builder
         /// <summary>
-        /// Regenerates settings\Style.css from the preferences. Every page written by
+        /// Regenerates Settings\Style.css from the preferences. Every page written by
         /// CreateHTMLFileAndNavigateToIt links to this file, so changes show up on the next
         /// navigation.
         /// </summary>
@@ -1005,7 +1005,7 @@ namespace Core.Common
 
             // The settings folder must already exist or this throws. DoneOnce is one caller that
             // creates it.
-            StreamWriter sw = File.CreateText(Config.CommonAppDataPath + @"\settings\Style.css");
+            StreamWriter sw = File.CreateText(Config.CommonAppDataPath + @"\Settings\Style.css");
             sw.Write(myCSS2);
             sw.Close();
 
@@ -1016,9 +1016,9 @@ namespace Core.Common
         public static void RefreshCSS()
         {
             // delete the file
-            if (File.Exists(Config.CommonAppDataPath + @"\settings\Style.css"))
+            if (File.Exists(Config.CommonAppDataPath + @"\Settings\Style.css"))
             {
-                File.Delete(Config.CommonAppDataPath + @"\settings\Style.css");
+                File.Delete(Config.CommonAppDataPath + @"\Settings\Style.css");
             }
 
             // recreate it.
@@ -1377,9 +1377,9 @@ namespace Core.Common
         {
             try
             {
-                if (!Directory.Exists(Path.Combine(Config.CommonAppDataPath,"settings")))
+                if (!Directory.Exists(Path.Combine(Config.CommonAppDataPath,"Settings")))
                 {
-                    Directory.CreateDirectory(Path.Combine(Config.CommonAppDataPath,"settings"));
+                    Directory.CreateDirectory(Path.Combine(Config.CommonAppDataPath,"Settings"));
                 }
 
                 if (!File.Exists(Config.DoneOncePath))
@@ -1540,9 +1540,9 @@ namespace Core.Common
             try
             {
                 string css = "";
-                if (File.Exists(Config.CommonAppDataPath + @"\settings\Style.css"))
+                if (File.Exists(Config.CommonAppDataPath + @"\Settings\Style.css"))
                 {
-                    StreamReader sr = File.OpenText(Config.CommonAppDataPath + @"\settings\Style.css");
+                    StreamReader sr = File.OpenText(Config.CommonAppDataPath + @"\Settings\Style.css");
                     css = sr.ReadToEnd();
                     sr.Close();
                 }
@@ -1630,7 +1630,7 @@ namespace Core.Common
             }
 
             string mySourcePath = Path.Combine(myBrowser.SelectedPath, "Interfaith");
-            string myDestinationPath = Path.Combine(Config.CommonAppDataPath, "Interfaith");
+            string myDestinationPath = Path.Combine(Config.CommonAppDataPath, "InterFaith");
 
             try
             {

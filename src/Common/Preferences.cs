@@ -40,7 +40,7 @@ namespace Core.Common
 			}
 			catch (Exception ex)
 			{
-				Core.ExceptionPublisher.Publish(ex, "Preferences Constructor");
+				Core.Common.ExceptionPublisher.Publish(ex, "Preferences Constructor");
 			}
 
 			// Paths are set after the folder pass so the settings file lands in folders that now
@@ -214,7 +214,7 @@ namespace Core.Common
 			}
 			catch(Exception ex)
 			{
-				Core.ExceptionPublisher.Publish(ex, "LoadMySearchHistory");
+				Core.Common.ExceptionPublisher.Publish(ex, "LoadMySearchHistory");
 			}
 		}
 		private void SaveMySearchHistory()
@@ -710,7 +710,7 @@ namespace Core.Common
 				}
 				catch(Exception ex)
 				{
-					Core.ExceptionPublisher.Publish(ex, "History.AddHistory()");
+					Core.Common.ExceptionPublisher.Publish(ex, "History.AddHistory()");
 				}
 			}
 
@@ -744,7 +744,7 @@ namespace Core.Common
 				}
 				catch(Exception ex)
 				{
-					Core.ExceptionPublisher.Publish(ex, "History.SaveChanges()");
+					Core.Common.ExceptionPublisher.Publish(ex, "History.SaveChanges()");
 				}
 			}
 

@@ -188,7 +188,7 @@ namespace Core.Objects
             Bible bible;
             // If Files are Read Only, Set File Attributes To Normal	
             foreach (string myFile in
-                System.IO.Directory.GetFiles(System.IO.Path.Combine(Config.CommonAppDataPath, "bibles"), "*.BIX"))
+                System.IO.Directory.GetFiles(System.IO.Path.Combine(Config.CommonAppDataPath, "Bibles"), "*.BIX"))
             {
                 // Read-only files are reset to Normal before Bible opens them, so that later
                 // writes to the file do not fail. This needs write permission on the folder under

@@ -224,7 +224,7 @@ namespace Core.Objects
 
 				
 			string DonateText ="";
-				if (Common.Preferences.Instance.AppFlavour == Common.ProductFlavour.BibleEbook )
+				if (Common.Preferences.Instance.AppFlavour == Common.ApplicationFlavour.BibleProCode )
 				DonateText = Common.GeneralTools.TopAdText();
 
 
@@ -457,7 +457,7 @@ namespace Core.Objects
 			 
 			string donate = "";
 			string googleAdLink="";
-			if (Common.Preferences.Instance.AppFlavour == Common.ProductFlavour.BibleEbook)
+			if (Common.Preferences.Instance.AppFlavour == Common.ApplicationFlavour.BibleProCode)
 			{
 				googleAdLink = Common.GeneralTools.TopAdGOOGLE();
 				donate =

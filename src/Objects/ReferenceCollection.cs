@@ -52,15 +52,15 @@ namespace Core.Objects
 
 		private void Initialize()
 		{
-			DirectoryInfo dir = new DirectoryInfo(Config.CommonAppDataPath + @"\references");
+			DirectoryInfo dir = new DirectoryInfo(Config.CommonAppDataPath + @"\References");
 			//Don't forget, if adding extra references here, increase the ordinals that follow.
-			this.Add(new Reference(Config.CommonAppDataPath + @"\references\topics.BIX", "tblEaston", (int)0));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblEaston", (int)0));
 			// All five built-in references share topics.BIX and differ only by table name, with
 			// fixed ordinals 0 to 4.
-			this.Add(new Reference(Config.CommonAppDataPath + @"\references\topics.BIX", "tblHitchcock", (int)1));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\references\topics.BIX", "tblNave", (int)2));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\references\topics.BIX", "tblSmith", (int)3));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\references\topics.BIX", "tblTorrey", (int)4));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblHitchcock", (int)1));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblNave", (int)2));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblSmith", (int)3));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblTorrey", (int)4));
             
 
 			// Ordinals for references found on disk start right after the five built-in ones and

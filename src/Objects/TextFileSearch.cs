@@ -61,6 +61,8 @@ namespace Core.Objects
 		}
 	}
 
+	public delegate void OnTextFileMatchFoundHandler(object source, OnTextFileMatchFoundArgs e);
+
 	public class OnTextFileMatchFoundArgs : EventArgs
 	{
 		string sentence = "";

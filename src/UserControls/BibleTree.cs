@@ -386,6 +386,8 @@ namespace Core.UserControls
 
     }
 
+    public delegate void OnChapterSelectedHandler(object source, OnChapterSelectedArgs e);
+
     /// <summary>
     /// OnChapterSelectedArgs is for the OnChapterSelected Event
     /// </summary>

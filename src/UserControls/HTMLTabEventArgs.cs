@@ -9,6 +9,15 @@ namespace Core.UserControls
     public delegate void OnClickHTMLLinkEventHandler(object source,  OnClickHTMLLinkEventArgs e);
     public delegate void OnHoverEventHandler(object source, OnHoverEventArgs e);
 
+    public enum HTMLTabPageType
+    {
+        Other,
+        Bible,
+        Com,
+        Ref,
+        Search
+    }
+
     /// <summary>
     /// Immutable link data. A value of -1 in Book, Chapter or Verse means unknown.
     /// </summary>

@@ -174,7 +174,7 @@ namespace Core.UserControls.WebBrowserUI
                         {
                             // The default sheet under the Settings folder is added only when the
                             // document has no sheet of its own.
-                            string cssFilePath = Core.Common.Config.CommonAppDataPath + "\\Settings\\style.css";
+                            string cssFilePath = Core.Common.Config.CommonAppDataPath + "\\Settings\\Style.css";
                             doc.CreateStyleSheet(cssFilePath, 0);
                         }
                     }

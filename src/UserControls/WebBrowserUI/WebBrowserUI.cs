@@ -31,6 +31,8 @@ namespace Core.UserControls.WebBrowserUI
 	#endregion
 
 
+    public delegate void OnClickLinkEventHandler(object source, OnClickEventArgs e);
+
     public class OnClickEventArgs : System.EventArgs
     {
         private string url = "";

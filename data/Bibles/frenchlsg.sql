@@ -1,0 +1,10 @@
+CREATE TABLE tblMain(id INTEGER PRIMARY KEY, book INT, chapter INT, verse INT, body TEXT, StartHighLight INT, LengthHighLight INT, ColorHighLight TEXT, StartRed INT, LengthRed INT);
+INSERT INTO tblMain VALUES (1, 1, 1, 1, 'Au commencement, Dieu créa les cieux et la terre.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (2, 1, 1, 2, 'La terre était informe et vide: il y avait des ténèbres à la surface de l''abîme, et l''esprit de Dieu se mouvait au-dessus des eaux.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (3, 1, 1, 3, 'Dieu dit: Que la lumière soit! Et la lumière fut.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (4, 40, 5, 3, 'Heureux les pauvres en esprit, car le royaume des cieux est à eux!', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (5, 40, 5, 4, 'Heureux les affligés, car ils seront consolés!', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (6, 40, 5, 5, 'Heureux les débonnaires, car ils hériteront la terre!', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (7, 43, 3, 16, 'Car Dieu a tant aimé le monde qu''il a donné son Fils unique, afin que quiconque croit en lui ne périsse point, mais qu''il ait la vie éternelle.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (8, 43, 3, 17, 'Dieu, en effet, n''a pas envoyé son Fils dans le monde pour qu''il juge le monde, mais pour que le monde soit sauvé par lui.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (9, 66, 22, 21, 'Que la grâce du Seigneur Jésus soit avec tous!', NULL, NULL, NULL, NULL, NULL);

@@ -1,0 +1,10 @@
+CREATE TABLE tblMain(id INTEGER PRIMARY KEY, book INT, chapter INT, verse INT, body TEXT, StartHighLight INT, LengthHighLight INT, ColorHighLight TEXT, StartRed INT, LengthRed INT);
+INSERT INTO tblMain VALUES (1, 1, 1, 1, 'In the beginning God created the heaven and the earth.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (2, 1, 1, 2, 'And the earth was without form, and void; and darkness was upon the face of the deep. And the Spirit of God moved upon the face of the waters.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (3, 1, 1, 3, 'And God said, Let there be light: and there was light.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (4, 40, 5, 3, 'Blessed are the poor in spirit: for theirs is the kingdom of heaven.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (5, 40, 5, 4, 'Blessed are they that mourn: for they shall be comforted.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (6, 40, 5, 5, 'Blessed are the meek: for they shall inherit the earth.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (7, 43, 3, 16, 'For God so loved the world, that he gave his only begotten Son, that whosoever believeth in him should not perish, but have everlasting life.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (8, 43, 3, 17, 'For God sent not his Son into the world to condemn the world; but that the world through him might be saved.', NULL, NULL, NULL, NULL, NULL);
+INSERT INTO tblMain VALUES (9, 66, 22, 21, 'The grace of our Lord Jesus Christ be with you all. Amen.', NULL, NULL, NULL, NULL, NULL);
