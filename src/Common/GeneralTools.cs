@@ -417,7 +417,7 @@ namespace Core.Common
 
             if (BookID == -1)
             {
-                for (int i = 0; i < 65; i++)
+                for (int i = 0; i < 66; i++)
                 {
                     if (myShortBookKey == Config.LongBookNames(LanguageType.English)[i].ToUpper())
                     {

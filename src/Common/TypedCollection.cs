@@ -105,6 +105,24 @@ namespace Core.Common
 		}
 
 		/// <summary>
+		/// The add events mirror the remove events: Begin before CollectionBase inserts the item,
+		/// Complete after.
+		/// </summary>
+		protected override void OnInsert(int index, Object item)
+		{
+			if (ItemAddBeginHandler != null)
+				ItemAddBeginHandler(this, new ItemAddedOrRemovedEventArgs(item));
+			base.OnInsert(index, item);
+		}
+
+		protected override void OnInsertComplete(int index, object item)
+		{
+			if (ItemAddCompleteHandler != null)
+				ItemAddCompleteHandler(this, new ItemAddedOrRemovedEventArgs(item));
+			base.OnInsertComplete(index, item);
+		}
+
+		/// <summary>
 		/// Begin fires before CollectionBase removes the item and Complete fires after it. An
 		/// exception thrown by a Begin handler propagates out of the remove call before the item is
 		/// taken out.

@@ -424,8 +424,7 @@ namespace Core.Objects
 		}
 		private void BuildVine(string VineWord)
 		{
-			// The cache check reads cashe, but the result below is stored in namesCashe, so a word
-			// lookup here is built again on every call.
+			// A word looked up once is kept in cashe and read back from there.
 			ArrayList names=new ArrayList();
 			//see if we already have this word cashed
 			if(this.cashe[VineWord]!=null && this.lastBibleLanguage==Preferences.Instance.CurrentBibleLanguage)
@@ -468,7 +467,7 @@ namespace Core.Objects
 				// The language is recorded only when a word was looked up; the default page does
 				// not change it.
 				lastBibleLanguage=Preferences.Instance.CurrentBibleLanguage;
-				namesCashe[VineWord]=html;
+				cashe[VineWord]=html;
 			}
 
 		}
