@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Core.Common;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Core.Tests
 {
 	/// <summary>
@@ -19,7 +17,7 @@ namespace Core.Tests
 		{
 			if (Directory.Exists(Config.CommonAppDataPath))
 				Directory.Delete(Config.CommonAppDataPath, true);
-			string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "install.sh");
+			string script = Path.Combine(Path.GetDirectoryName(typeof(SampleData).Assembly.Location), "data", "install.sh");
 			Process install = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + Config.CommonAppDataPath + "\"") { UseShellExecute = false });
 			install.WaitForExit();
 			Assert.Equal(0, install.ExitCode);

@@ -1554,7 +1554,7 @@ namespace Core.Common
                 string HTMLStartString = "<html>\r\n<head>\r\n<meta http-equiv=\"Content-Type\" content=\"text/html; charset=" + enc.WebName + "\">" + "\r\n<style>" + css + "</style>\r\n<title>HTML clipboard</title>\r\n</head>\r\n<body>\r\n<!--StartFragment-->";
                 string HTMLEndString = "<!--EndFragment-->\r\n</body>\r\n</html>\r\n";
 
-                int headerBlockLength = enc.GetByteCount(_header);
+                int headerBlockLength = enc.GetByteCount(String.Format(_header, 0, 0, 0, 0));
                 int HTMLStartLength = enc.GetByteCount(HTMLStartString);
                 int HTMLLength = enc.GetByteCount(html);
                 int HTMLEndLength = enc.GetByteCount(HTMLEndString);
