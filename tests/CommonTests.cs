@@ -246,6 +246,44 @@ namespace Core.Tests
 		}
 	}
 
+	/// <summary>
+	/// There is no browser, word processor, mail client, Explorer or CD drive here: each hand-off
+	/// runs up to the shell and falls back as written.
+	/// </summary>
+	[Collection("Core")]
+	public class ShellTests
+	{
+		[Fact]
+		public void ShellHandOffs()
+		{
+			Assert.Equal("/bin/true", GeneralTools.InternetRun("/bin/true").FileName);
+			Assert.Null(GeneralTools.InternetRun("http://example.com/"));
+			Assert.Throws<Win32Exception>(() => GeneralTools.OpenExplorer(Config.CommonAppDataPath));
+			Assert.Equal(GeneralTools.TopAdText(), GeneralTools.TopAdGOOGLE());
+
+			List<Form> dialogs = Forms.CloseDialogs(() => GeneralTools.OpenInWord("my note"));
+			Assert.Equal("Try Again", dialogs.Single().Text);
+			string note = Directory.GetFiles(Path.Combine(Config.CommonAppDataPath, "OkToDelete"), "Note-*.doc").Single();
+			Assert.Equal("my note", File.ReadAllText(note));
+
+			GeneralTools.Email("<b>John 3:16</b>");
+			Assert.Contains("<b>John 3:16</b><p><hr><strong>Get a ", CommonTests.ClipboardHtml());
+		}
+
+		[Fact]
+		public void FontsAreCopiedOnceAndInterFaithComesFromItsFolder()
+		{
+			File.WriteAllText(Path.Combine(Config.CommonAppDataPath, "test.ttf"), "");
+			GeneralTools.CopyAndRegisterFonts();
+			Assert.True(GeneralTools.DoneOnce("INSTALLFONTS"));
+
+			List<Form> dialogs = Forms.CloseDialogs(() => Assert.False(GeneralTools.IsInstalled(IsInstalledType.InterFaith)));
+			Assert.Equal("Download Required", dialogs.Single().Text);
+			Directory.CreateDirectory(Path.Combine(Config.CommonAppDataPath, "InterFaith", "Tools"));
+			Assert.True(GeneralTools.IsInstalled(IsInstalledType.InterFaith));
+		}
+	}
+
 	[Collection("Core")]
 	public class TypedCollectionTests
 	{

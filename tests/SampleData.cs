@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Windows.Forms;
+using System.Linq;
 using Core.Common;
 using Xunit;
 
@@ -9,9 +9,10 @@ namespace Core.Tests
 {
 	/// <summary>
 	/// Installs the sample data with data/install.sh into a fresh data folder, once, before
-	/// any test touches the library's singletons.
+	/// any test touches the library's singletons. After the tests, each folder and file of the
+	/// data folder must exist under one spelling only.
 	/// </summary>
-	public class SampleData
+	public class SampleData : IDisposable
 	{
 		public SampleData()
 		{
@@ -21,6 +22,12 @@ namespace Core.Tests
 			Process install = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" \"" + Config.CommonAppDataPath + "\"") { UseShellExecute = false });
 			install.WaitForExit();
 			Assert.Equal(0, install.ExitCode);
+		}
+
+		public void Dispose()
+		{
+			string[] names = Directory.GetFileSystemEntries(Config.CommonAppDataPath).Select(Path.GetFileName).ToArray();
+			Assert.Equal(names.Length, names.Select(n => n.ToUpperInvariant()).Distinct().Count());
 		}
 	}
 

@@ -296,14 +296,15 @@ namespace AxSHDocVw
 
 		/// <summary>
 		/// The body's text without tags, styles or scripts: white space runs become one space, as
-		/// in HTML, and line-ending tags become line breaks.
+		/// in HTML, line-ending tags become line breaks and table cells are parted by a space.
 		/// </summary>
 		private void ShowBody()
 		{
 			string text = Regex.Replace(document.Body.GetInnerHTML(), @"<(style|script)[^>]*>.*?</\1>", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			text = Regex.Replace(text, @"\s+", " ");
 			text = Regex.Replace(text, @"<(br|/p|/div|/tr|/table)[^>]*>", "\r\n", RegexOptions.IgnoreCase);
-			view.Text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", " ")).Trim();
+			text = Regex.Replace(text, @"</t[dh]>", " ", RegexOptions.IgnoreCase);
+			view.Text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", "")).Trim();
 		}
 	}
 }
