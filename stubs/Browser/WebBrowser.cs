@@ -209,6 +209,16 @@ namespace AxSHDocVw
 			Controls.Add(view);
 		}
 
+		/// <summary>
+		/// Mono skips the docking layout of a control that was sized while hidden, as on a tab page
+		/// not yet shown, so the text box is laid out again when this control is shown.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			PerformLayout();
+		}
+
 		public AxHost.State OcxState { get; set; }
 
 		/// <summary>
