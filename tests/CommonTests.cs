@@ -92,6 +92,7 @@ namespace Core.Tests
 			Assert.Equal("love", ((SearchHistory)pref.MySearchHistory[0]).Query);
 			pref.SaveChanges();
 			Assert.Equal(new[] { "old\t<b>old</b>", "love\t<b>found</b>" }, File.ReadAllLines(Config.MySearchHistoryPath));
+			Assert.Equal("<b>found</b>", ((SearchHistory)new Preferences().MySearchHistory[0]).Html);
 		}
 
 		[Fact]
