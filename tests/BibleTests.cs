@@ -39,7 +39,6 @@ namespace Core.Tests
 			Bible lsg = Find("French LSG");
 			Assert.Equal("French (Louis Segond LSG)", lsg.BibleNameLong);
 			Assert.Equal(LanguageType.French, lsg.Language);
-			Assert.StartsWith("Louis Segond", lsg.Description);
 			Assert.Equal(50, lsg.ChaptersPerBook[0]);
 		}
 

@@ -39,11 +39,6 @@ namespace Core.Objects
 			get { return info.BibleNameShort; }
 		}
 
-		public string Description
-		{
-			get { return info.Description; }
-		}
-
 		public LanguageType Language
 		{
 			get { return info.Language; }
