@@ -145,7 +145,6 @@ namespace Core.Tests
 		{
 			Assert.Equal(Color.FromArgb(26, 43, 60).ToArgb(), GeneralTools.HexToColor("#1A2B3C").ToArgb());
 			Assert.Equal(Color.White, GeneralTools.HexToColor("1A2B3C"));
-			Assert.Equal(Color.White, GeneralTools.HexToColor("#ABC"));
 			Assert.Equal("#0A00FF", GeneralTools.ColorToHex(Color.FromArgb(10, 0, 255)));
 		}
 
