@@ -121,9 +121,10 @@ namespace Core.Tests
 		{
 			string text = Find("KJV").Books[42].Chapters[2].GetChapterInTabbedFormat();
 			string[] lines = text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-			Assert.Equal(2, lines.Length);
-			Assert.StartsWith("John 3:16\tFor God so loved the world", lines[0]);
-			Assert.StartsWith("John 3:17\tFor God sent not his Son", lines[1]);
+			Assert.Equal(17, lines.Length);
+			Assert.StartsWith("John 3:1\tThere was a man of the Pharisees", lines[0]);
+			Assert.StartsWith("John 3:16\tFor God so loved the world", lines[15]);
+			Assert.Contains("<a name='#16'>16</a></td><td>For God so loved the world", Find("KJV").Books[42].Chapters[2].GetChapterHTML());
 		}
 
 		[Fact]

@@ -72,6 +72,7 @@ namespace Core.Tests
 				pref.AddMyHistory(42, 2);
 				pref.AddMyHistory(39, 4);
 				Assert.Equal(new[] { "39:4", "42:2", "0:0" }, pref.MyHistory.Cast<Preferences.History.Item>().Select(i => i.Book + ":" + i.Chapter));
+				Assert.EndsWith(" 5", ((Preferences.History.Item)pref.MyHistory[0]).Text);
 				pref.SaveChanges();
 				Preferences.History reread = new Preferences.History();
 				Assert.Equal(new[] { "42:2", "39:4" }, reread.Items.Cast<Preferences.History.Item>().Select(i => i.Book + ":" + i.Chapter));

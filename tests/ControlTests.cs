@@ -108,8 +108,16 @@ namespace Core.Tests
 				Assert.Equal("\n<b>Commentary</b>", tab.HTMLCurrentHTMLText);
 				Assert.Equal("Commentary", tab.HTMLCurrentPlainText);
 
+				tab.HTMLCurrentHTMLText = "<b>Other</b>";
+				Assert.Equal("\n<b>Other</b>", tab.HTMLCurrentHTMLText);
+
 				tab.HTMLRemoveTabPage("TSK");
 				Assert.Equal(2, tab.TabPages.Count);
+
+				tab.HTMLAddTabPage("Notes", "", "<b>My notes</b>", HTMLTabPageType.Other, null);
+				tab.HTMLSetTabPage("Notes");
+				Forms.Pump();
+				Assert.Equal("My notes", tab.HTMLCurrentPlainText);
 			}
 			Preferences.Instance.CurrentBibleLanguage = LanguageType.English;
 		}
@@ -124,11 +132,12 @@ namespace Core.Tests
 			{
 				HtmlControl bible = tab.HTMLFindTab(0).HTMLControl;
 				bible.Navigate("JOH+3:16");
+				bible.Navigate("I Thessalonians+4:16");
 				bible.Navigate("COM|TSK-1:1:1");
 				bible.Navigate("COM|JFB-JOH+3:16");
 				bible.Navigate("REF|EBD-102");
 				bible.Navigate("7225");
-				Assert.Equal(new[] { "Bible 42:2:15 |", "Com 0:0:0 TSK|", "Com 42:2:15 JFB|", "Ref -1:-1:-1 EBD|102", "Ref -1:-1:-1 STR|7225" },
+				Assert.Equal(new[] { "Bible 42:2:15 |", "Bible 51:3:15 |", "Com 0:0:0 TSK|", "Com 42:2:15 JFB|", "Ref -1:-1:-1 EBD|102", "Ref -1:-1:-1 STR|7225" },
 					links.Select(e => string.Format("{0} {1}:{2}:{3} {4}|{5}", e.HTMLTabPageType, e.Book, e.Chapter, e.Verse, e.TLA, e.UniqueID)));
 				Assert.Empty(hovers);
 
@@ -144,6 +153,7 @@ namespace Core.Tests
 			GoogleTab google = new GoogleTab();
 			using (Forms.Show(google))
 			{
+				Assert.Equal("", ((mshtml.IHTMLDocument2)google.GoogleDocument).GetBody().GetInnerHTML());
 				google.AddHTMLTab("KJV");
 				google.SetActiveHTMLTab(0);
 				Assert.Equal("KJV", google.CurrentHTMLTabPage.Text);
@@ -163,11 +173,14 @@ namespace Core.Tests
 		public void BookNavigatorListsTheCurrentBibleAndRaisesSelections()
 		{
 			Preferences.Instance.LastBibleViewed = BibleTests.IndexOf("KJV");
+			Preferences.Instance.LastBookViewed = 42;
+			Preferences.Instance.LastChapterViewed = 21;
 			BibleTree tree = new BibleTree();
 			List<OnChapterSelectedArgs> selections = new List<OnChapterSelectedArgs>();
 			tree.OnChapterSelected = delegate(object source, OnChapterSelectedArgs e) { selections.Add(e); };
 			using (Forms.Show(tree))
 			{
+				Assert.Equal("42:0", tree.SelectedNode.Tag);
 				Assert.Equal(66, tree.Nodes.Count);
 				Assert.Equal("Genesis", tree.Nodes[0].Text);
 				Assert.Equal(21, tree.Nodes[42].Nodes.Count);

@@ -93,6 +93,7 @@ namespace Core.Tests
 			Assert.Contains("<b><i>agapao</i></b>", html);
 			Assert.Contains("<tr><td>love</td><td>135</td></tr>", html);
 			Assert.Equal(new ArrayList { "God", "loved" }, strongs.Names);
+			Assert.Equal("Strong's entry not found.", strongs.GetReferenceHTML(42, 2, 16));
 
 			string names = Reference("KJN").GetReferenceHTML("Ab");
 			Assert.Contains("Abel <b>·</b> Abraham", names);
@@ -132,6 +133,8 @@ namespace Core.Tests
 			Assert.Contains("'the earth' (3 found)", search.SearchBooks(QueryType.ExactPhrase, "the earth", kjv));
 			Assert.Contains("(1 found)", search.SearchBooks(new[] { "40", "41" }, QueryType.AnyWord, "earth", kjv));
 			Assert.Contains("No verses found.", search.SearchBooks(QueryType.AllWords, "nothing here", kjv));
+			Assert.Contains("<a href='MT+5:4'>MT 5:4</a>", search.SearchBooks(QueryType.AnyWord, "mourn ", kjv));
+			Assert.Matches("(?s)'qu'il' \\(\\d+ found\\).*<span class=SearchResultBox>QU'IL</span>", search.SearchBooks(QueryType.ExactPhrase, "qu'il", BibleTests.IndexOf("French LSG")));
 
 			int max = Preferences.Instance.MaxSearchResults;
 			Preferences.Instance.MaxSearchResults = 2;
@@ -155,6 +158,7 @@ namespace Core.Tests
 			Assert.Contains("(1 found)", html);
 			Assert.Contains("<a href='JOH+3:16'>JOH 3:16</a><br>", html);
 			Assert.Contains("<a href='COM|JFB-JOH+3:16'>Com</a>", html);
+			Assert.Contains("'heaven loved' (1 found)", search.SearchCommentary(new[] { "43" }, QueryType.AnyWord, "heaven loved", CommentaryCollection.Instance.CommentaryOrdinal("JFB")));
 			Assert.Contains("No verses found.", search.SearchCommentary(QueryType.AnyWord, "nothing here", 1));
 		}
 
@@ -164,6 +168,7 @@ namespace Core.Tests
 			SearchHelper search = new SearchHelper();
 			Assert.Equal(new[] { "Light", "Love" }, search.ReferenceWords("L").Rows.Cast<DataRow>().Select(r => (string)r[0]).OrderBy(s => s));
 			Assert.Equal(new ArrayList { "301 - Torrey's Topical Index", "102 - Easton's Bible Dictionary", "202 - Nave's Topical Index" }, search.ReferenceAuthors("Love"));
+			Assert.Equal(search.ReferenceAuthors("Love"), search.ReferenceAuthors("love"));
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
-CREATE TABLE GreekDef(Strong INT, Transliterated TEXT, Original TEXT, WordOrigin TEXT, Phonetic TEXT, PartofSpeech TEXT, HTMLDef TEXT);
-CREATE TABLE HebDef(Strong INT, Transliterated TEXT, Original TEXT, WordOrigin TEXT, Phonetic TEXT, PartofSpeech TEXT, HTMLDef TEXT);
+CREATE TABLE GreekDef(Strong INT, Transliterated TEXT COLLATE NOCASE, Original TEXT, WordOrigin TEXT, Phonetic TEXT, PartofSpeech TEXT, HTMLDef TEXT);
+CREATE TABLE HebDef(Strong INT, Transliterated TEXT COLLATE NOCASE, Original TEXT, WordOrigin TEXT, Phonetic TEXT, PartofSpeech TEXT, HTMLDef TEXT);
 CREATE TABLE GreekWords(strong INT, word TEXT, count INT);
 CREATE TABLE HebrewWords(strong INT, word TEXT, count INT);
 CREATE TABLE tblNumbersWords(book INT, chapter INT, verse INT, Strong TEXT, Words TEXT);

@@ -1,4 +1,4 @@
-CREATE TABLE tblTopic(TopicID INT, Topic TEXT, Easton INT, Hitchcock INT, Nave INT, Smith INT, Torrey INT);
+CREATE TABLE tblTopic(TopicID INT, Topic TEXT COLLATE NOCASE, Easton INT, Hitchcock INT, Nave INT, Smith INT, Torrey INT);
 CREATE TABLE tblEaston(ID INT, TopicID INT, Description TEXT);
 CREATE TABLE tblHitchcock(ID INT, TopicID INT, Description TEXT);
 CREATE TABLE tblNave(ID INT, TopicID INT, Description TEXT);

@@ -765,13 +765,13 @@ namespace Core.Common
 					// not update existing items.
 					if (Preferences.Instance.BookNameSizeType == BookNameSizeType.Short)
 					{
-						this.Text = String.Format("{0} {1}", Config.ShortBookNames[this.Book], this.Chapter);
+						this.Text = String.Format("{0} {1}", Config.ShortBookNames[this.Book], this.Chapter + 1);
 					}
 					else
 					{
 						// Long names come in the language of the Bible last viewed, which must
 						// already be loaded.
-						this.Text = String.Format("{0} {1}", Config.LongBookNames(Core.Objects.BibleCollection.Instance[Preferences.Instance.LastBibleViewed].Language)[this.Book], this.Chapter);
+						this.Text = String.Format("{0} {1}", Config.LongBookNames(Core.Objects.BibleCollection.Instance[Preferences.Instance.LastBibleViewed].Language)[this.Book], this.Chapter + 1);
 					}
 				}
 			}

@@ -668,7 +668,7 @@ namespace Core.Objects
                 // The Strong's lookup returns only the first row for the verse; Strong holds the
                 // numbers and Words holds the English words, both comma-separated and in the same
                 // order.
-                if (ds.Tables == null || ds.Tables.Count == 0)
+                if (ds.Tables == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 {
                     this.html = "Strong's entry not found.";
                     return;
@@ -710,9 +710,6 @@ namespace Core.Objects
                     tableName = "BSTHebrew";
                 }
 
-                // This loop reads words.Length before any null check, so a verse with no row in
-                // vwNumbersWords throws here and lands in the catch, which leaves the retry
-                // message as the html.
                 for (int i = 0; i < words.Length; i++)
                 {
                     if (words[i].Trim() != "")

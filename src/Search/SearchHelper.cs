@@ -45,6 +45,7 @@ namespace Core.Search
                 Query = Query.Replace("  ", " ");
                 Query = Query.Replace("  ", " ");
                 Query = Query.Replace("  ", " ");
+                Query = Query.Trim();
                 string[] QueryWords = Query.Split(' ');
 
                 
@@ -52,18 +53,17 @@ namespace Core.Search
                 Core.Objects.Bible currentBible = Core.Objects.BibleCollection.Instance[BibleID];
 
                 string strSQL = "";
-                Query = Query.Trim();
-                Query = Query.Replace("'", "''");
+                string strQuery = Query.Replace("'", "''");
                 switch (QType)
                 {
                     case QueryType.AllWords:
-                         strSQL = " (body like '%" + Query.Replace(" ", "%' and body like '%") + "%' ) ";
+                         strSQL = " (body like '%" + strQuery.Replace(" ", "%' and body like '%") + "%' ) ";
                         break;
                     case QueryType.AnyWord:
-                        strSQL = " (body like '%" + Query.Replace(" ", "%' or body like '%") + "%' ) ";
+                        strSQL = " (body like '%" + strQuery.Replace(" ", "%' or body like '%") + "%' ) ";
                         break;
                     case QueryType.ExactPhrase:
-                        strSQL = " (body like '%" + Query + "%' ) ";
+                        strSQL = " (body like '%" + strQuery + "%' ) ";
                         break;
                 }
 
@@ -171,23 +171,23 @@ namespace Core.Search
             string strSQL = "";
 
             Query = Query.Trim();
-            Query = Query.Replace("'", "''");
+            string strQuery = Query.Replace("'", "''");
             if (Query.IndexOf(" ") <1)
             {
-                strSQL = " body like '%" + Query + "%' ";
+                strSQL = " body like '%" + strQuery + "%' ";
             }
             else
             {
                 switch (QType)
                 {
                     case QueryType.AllWords:
-                        strSQL = " body like '%" + Query.Replace(" ", "%' and body like '%") + "%' ";
+                        strSQL = " body like '%" + strQuery.Replace(" ", "%' and body like '%") + "%' ";
                         break;
                     case QueryType.AnyWord:
-                        strSQL = " body like '%" + Query.Replace(" ", "%' or body like '%") + "%' ";
+                        strSQL = " (body like '%" + strQuery.Replace(" ", "%' or body like '%") + "%') ";
                         break;
                     case QueryType.ExactPhrase:
-                        strSQL = " body like '%" + Query + "%' ";
+                        strSQL = " body like '%" + strQuery + "%' ";
                         break;
                 }
             }

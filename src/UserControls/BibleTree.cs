@@ -178,7 +178,7 @@ namespace Core.UserControls
                 try
                 {
                     //if it doesn't match (eg. 1 chap bible)
-                    if (base.Nodes.Count - 1 <= book && base.Nodes[book].Nodes.Count < chapter)
+                    if (book <= base.Nodes.Count - 1 && base.Nodes[book].Nodes.Count <= chapter)
                     {
                         chapter = 0;
                     }

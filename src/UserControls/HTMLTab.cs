@@ -330,9 +330,10 @@ namespace Core.UserControls
             }
 
             // This runs only after the host check, so external links never reach VerseParse. It
-            // passes when "+" is absent or before index 15 and "|" is absent or at index 0, so
-            // "COM|..." and "REF|..." fall through. Example: "MATT 5:3" is parsed as a verse.
-            if (url.IndexOf("+") < 15 && url.IndexOf("|") < 1)
+            // passes when "+" is absent or before index 17, which admits the longest English long
+            // book name ("II Thessalonians+"), and "|" is absent or at index 0, so "COM|..." and
+            // "REF|..." fall through. Example: "MATT 5:3" is parsed as a verse.
+            if (url.IndexOf("+") < 17 && url.IndexOf("|") < 1)
             {
                 VerseParse v = new VerseParse(url);
                 OnClickLink(this, new OnClickHTMLLinkEventArgs(url, HTMLTabPageType.Bible, v.Book, v.Chapter, v.Verse,"",""));

@@ -92,9 +92,12 @@ namespace mshtml
 			return innerHTML;
 		}
 
+		/// <summary>
+		/// Null gives an empty body, as in the browser.
+		/// </summary>
 		public void SetInnerHTML(string html)
 		{
-			innerHTML = html;
+			innerHTML = html ?? "";
 			if (Changed != null)
 				Changed(this, EventArgs.Empty);
 		}

@@ -221,9 +221,8 @@ namespace Core.UserControls.WebBrowserUI
 
 
         /// <summary>
-        /// Reads the body's inner HTML from the document only while plainText or html is empty;
-        /// otherwise returns the stored string. Any failure returns a fixed message text instead of
-        /// throwing.
+        /// Reads the body's inner HTML from the document whenever there is one; otherwise returns
+        /// the stored string. Any failure returns a fixed message text instead of throwing.
         /// </summary>
         public string Html
         {
@@ -232,15 +231,12 @@ namespace Core.UserControls.WebBrowserUI
                 string result = "";
                 try
                 {
-                    if (plainText == "" || html == "")
+                    IHTMLElement currentBody = null;
+                    IHTMLDocument2 currentDoc = (IHTMLDocument2)this.Document;
+                    if (currentDoc != null)
                     {
-                        IHTMLElement currentBody = null;
-                        IHTMLDocument2 currentDoc = (IHTMLDocument2)this.Document;
-                        if (currentDoc != null)
-                        {
-                            currentBody = currentDoc.GetBody();
-                            html = currentBody.GetInnerHTML();
-                        }
+                        currentBody = currentDoc.GetBody();
+                        html = currentBody.GetInnerHTML();
                     }
                     result = html;
                 }
@@ -319,9 +315,9 @@ namespace Core.UserControls.WebBrowserUI
         {
             string urlString = ((string)e.uRL).ToString();
             string urlUpper = ((string)e.uRL).ToString().ToUpper();
-            // Local file URLs, .htm pages and URLs with the checked suffix always proceed,
-            // regardless of AllowHTTPCalls.
-            if (urlUpper.StartsWith("FILE://") || urlUpper.EndsWith(".HTM") || urlUpper.EndsWith("9999"))
+            // Local file URLs, .htm pages, about:blank itself and URLs with the checked suffix
+            // always proceed, regardless of AllowHTTPCalls.
+            if (urlUpper.StartsWith("FILE://") || urlUpper.EndsWith(".HTM") || urlUpper.EndsWith("9999") || urlUpper == "ABOUT:BLANK")
             {
                 return;
             }
