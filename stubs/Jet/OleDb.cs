@@ -3,7 +3,7 @@
 // replace the framework's System.Data.OleDb types. They hold only the members that Core calls
 // and hand the real work to SQLite through Debian's Mono.Data.Sqlite: the .BIX data files on
 // this machine are SQLite files (see data/).
-// Their compared text columns are declared COLLATE NOCASE, so text compares without case, as in Jet.
+// The data files declare their compared text columns COLLATE NOCASE, so = ignores case as in Jet.
 using System;
 using System.Data;
 using System.Data.Common;
