@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Core.Common;
 using Core.Objects;
+using Core.UserControls.WebBrowserUI;
 using Xunit;
 
 namespace Core.Tests
@@ -243,6 +244,7 @@ namespace Core.Tests
 			List<Form> dialogs = Forms.CloseDialogs(() => ExceptionPublisher.Publish(error, "here"));
 			frmError shown = (frmError)dialogs[0];
 			Assert.Contains("inner cause", shown.ErrorHTML);
+			Assert.Contains("inner cause", shown.Controls.OfType<HtmlControl>().Single().Html);
 			Assert.Equal(2, dialogs.Count);
 		}
 	}

@@ -28,17 +28,19 @@ namespace Core.Common
 			this.StartPosition = FormStartPosition.CenterParent;
 		}
 
-		/// <summary>
-		/// The report is shown the way the tabs show pages: written to a file and navigated to.
-		/// </summary>
 		public string ErrorHTML
 		{
 			get { return errorHTML; }
-			set
-			{
-				errorHTML = value;
-				GeneralTools.CreateHTMLFileAndNavigateToIt(htmlError, value, "");
-			}
+			set { errorHTML = value; }
+		}
+
+		/// <summary>
+		/// The report is shown the way the tabs show pages: written to a file and navigated to.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			GeneralTools.CreateHTMLFileAndNavigateToIt(htmlError, errorHTML, "");
 		}
 	}
 }
