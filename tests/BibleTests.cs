@@ -36,6 +36,18 @@ namespace Core.Tests
 			string[] tlas = BibleCollection.Instance.BibleTLAs;
 			Array.Sort(tlas);
 			Assert.Equal(new[] { "French LSG", "KJV" }, tlas);
+			Bible[] bibles = new Bible[BibleCollection.Instance.Count];
+			BibleCollection.Instance.CopyTo(bibles);
+			BibleCollection.Instance.ClearCollection();
+			try
+			{
+				Assert.Empty(BibleCollection.Instance.BibleTLAs);
+			}
+			finally
+			{
+				foreach (Bible bible in bibles)
+					BibleCollection.Instance.Add(bible);
+			}
 			Bible lsg = Find("French LSG");
 			Assert.Equal("French (Louis Segond LSG)", lsg.BibleNameLong);
 			Assert.Equal(LanguageType.French, lsg.Language);
@@ -78,13 +90,13 @@ namespace Core.Tests
 			try
 			{
 				string html = Genesis1("KJV").GetChapterHTML();
-				Assert.Contains("<td class=RefLinks>In the beginning God created the heaven and the earth.<br><a title='Strong''s Numbers' href='REF|STR-1:1:1'>STR</a> ", html);
+				Assert.Contains("<td class=RefLinks>In the beginning God created the heaven and the earth.<br><a title=\"Strong's Numbers\" href='REF|STR-1:1:1'>STR</a> ", html);
 				Assert.Contains("href='COM|TSK-1:1:1'>TSK</a>", html);
 				Assert.DoesNotContain("COM|TSK-1:1:2'", html);
 
 				pref.RefLinkDisplayType = ReferenceLinkDisplayType.Right;
 				html = Genesis1("KJV").GetChapterHTML();
-				Assert.Contains("<td>In the beginning God created the heaven and the earth.</td><td class=RefLinks><a title='Strong''s Numbers'", html);
+				Assert.Contains("<td>In the beginning God created the heaven and the earth.</td><td class=RefLinks><a title=\"Strong's Numbers\"", html);
 			}
 			finally
 			{
@@ -103,13 +115,16 @@ namespace Core.Tests
 			pref.BibleCompareMainToBibleID = IndexOf("French LSG");
 			try
 			{
+				Genesis1("KJV").SetHighlight("In the beginning God created the heaven and the earth.", 1);
 				string html = Genesis1("KJV").GetChapterHTML();
+				Assert.Contains("<td><span class=SearchResult>In the beginning God created the heaven and the earth.</span></font></td>", html);
 				Assert.Contains("King James 1611</td>", html);
 				Assert.Contains("French (Louis Segond LSG)</td>", html);
 				Assert.Matches("<td>And God said, Let there be light: and there was light.</font></td>\\s*<td>Dieu dit: Que la lumière soit! Et la lumière fut.</font></td>", html);
 			}
 			finally
 			{
+				Genesis1("KJV").ClearHighlight();
 				pref.BibleCompareModeON = false;
 				pref.BibleCompareMainBibleID = 0;
 				pref.BibleCompareMainToBibleID = 1;
@@ -143,6 +158,9 @@ namespace Core.Tests
 				string html = chapter.GetChapterHTML();
 				Assert.Contains("In the beginning <span class='ColorHighlight3'>God created</span> the heaven", html);
 				Assert.Contains("<span class='ColorHighlight3'>And the earth </span>was without form", html);
+
+				chapter.SetHighlight("And God said, Let there be light: and there was light.", 2);
+				Assert.Contains("<span class='ColorHighlight2'>And God said, Let there be light: and there was light.</span>", chapter.GetChapterHTML());
 			}
 			finally
 			{
@@ -176,6 +194,8 @@ namespace Core.Tests
 			Assert.Equal(new[] { 1, 1, 3 }, new[] { book, chapter, verse });
 			GeneralTools.GetBookChapter("Revelation+22", out book, out chapter, out verse);
 			Assert.Equal(new[] { 66, 22, 1 }, new[] { book, chapter, verse });
+			GeneralTools.GetBookChapter("rut+1:1", out book, out chapter, out verse);
+			Assert.Equal(new[] { 8, 1, 1 }, new[] { book, chapter, verse });
 			GeneralTools.GetBookChapter("Song of Solomon+2:1-4", out book, out chapter, out verse);
 			Assert.Equal(new[] { 22, 2, 1 }, new[] { book, chapter, verse });
 			GeneralTools.GetBookChapter("NOBOOK+1:1", out book, out chapter, out verse);

@@ -57,6 +57,9 @@ namespace Core.Tests
 			Preferences second = new Preferences();
 			Assert.Equal("arial", second.DisplayFont);
 			Assert.Equal(99, second.MaxSearchResults);
+
+			File.WriteAllText(Config.MyPreferencesPath, "<?xml version=\"1.0\"?><Preferences><DisplayFont>ari");
+			Assert.Equal("times new roman", new Preferences().DisplayFont);
 			Preferences.Instance.SaveChanges();
 		}
 
@@ -193,7 +196,7 @@ namespace Core.Tests
 			DateTime end = new DateTime(2026, 1, 1);
 			Assert.Equal(2, GeneralTools.DateDiff("d", start, end));
 			Assert.Equal(-2880, GeneralTools.DateDiff("m", end, start));
-			Assert.Equal(0.5, GeneralTools.DateDiff("q", end.AddDays(730), end));
+			Assert.Equal(8, GeneralTools.DateDiff("q", end.AddDays(730), end));
 		}
 
 		[Fact]
@@ -219,6 +222,8 @@ namespace Core.Tests
 		{
 			Assert.Equal("Genèse", Config.LongBookNames(LanguageType.French)[0]);
 			Assert.Equal("Revelation", Config.LongBookNames(LanguageType.Korean)[65]);
+			Assert.Equal("Openbaring", Config.LongBookNames(LanguageType.Dutch)[65]);
+			Assert.Equal(new[] { "1 Samuel", "2 Samuel" }, Config.LongBookNames(LanguageType.Afrikaans).Skip(8).Take(2));
 			Assert.Equal(66, Config.ShortBookNames.Length);
 			Assert.True(File.Exists(Config.TopicsPath));
 			Assert.True(File.Exists(Config.StoriesPath));
@@ -241,10 +246,12 @@ namespace Core.Tests
 			Assert.Contains("Type: BibleProCode\r", text);
 			Assert.Contains("ExceptionType: System.InvalidOperationException\r", text);
 
-			List<Form> dialogs = Forms.CloseDialogs(() => ExceptionPublisher.Publish(error, "here"));
+			string page = null;
+			List<Form> dialogs = Forms.CloseDialogs(() => ExceptionPublisher.Publish(error, "here"),
+				delegate(Form form) { if (form is frmError) page = form.Controls.OfType<HtmlControl>().Single().Html; });
 			frmError shown = (frmError)dialogs[0];
 			Assert.Contains("inner cause", shown.ErrorHTML);
-			Assert.Contains("inner cause", shown.Controls.OfType<HtmlControl>().Single().Html);
+			Assert.Contains("inner cause", page);
 			Assert.Equal(2, dialogs.Count);
 		}
 	}

@@ -137,6 +137,7 @@ namespace Core.Tests
 				bible.Navigate("COM|JFB-JOH+3:16");
 				bible.Navigate("REF|EBD-102");
 				bible.Navigate("7225");
+				bible.Navigate("#16");
 				Assert.Equal(new[] { "Bible 42:2:15 |", "Bible 51:3:15 |", "Com 0:0:0 TSK|", "Com 42:2:15 JFB|", "Ref -1:-1:-1 EBD|102", "Ref -1:-1:-1 STR|7225" },
 					links.Select(e => string.Format("{0} {1}:{2}:{3} {4}|{5}", e.HTMLTabPageType, e.Book, e.Chapter, e.Verse, e.TLA, e.UniqueID)));
 				Assert.Empty(hovers);
@@ -144,6 +145,15 @@ namespace Core.Tests
 				tab.HTMLFindTab("TSK").HTMLControl.Navigate("JOH+3:16");
 				Assert.Equal("JOH+3:16", hovers.Single().Text);
 				Assert.Equal(HTMLTabPageType.Com, hovers.Single().HTMLTabPageType);
+
+				tab.HTMLSetTabPage("TSK");
+				HtmlControl replacement = new HtmlControl();
+				tab.HTMLFindTab("TSK").HTMLControl = replacement;
+				Assert.Same(replacement, tab.HTMLFindTab("TSK").Controls[0]);
+				int hovered = hovers.Count;
+				replacement.Navigate("JOH+3:16");
+				Assert.Equal("JOH+3:16", links.Last().URL);
+				Assert.Equal("JOH+3:16", hovers.Skip(hovered).Single().Text);
 			}
 		}
 

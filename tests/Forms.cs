@@ -31,9 +31,10 @@ namespace Core.Tests
 		}
 
 		/// <summary>
-		/// Runs the action and closes each modal dialog it shows; returns those dialogs.
+		/// Runs the action and closes each modal dialog it shows, after handing it to beforeClose;
+		/// returns those dialogs.
 		/// </summary>
-		public static List<Form> CloseDialogs(Action action)
+		public static List<Form> CloseDialogs(Action action, Action<Form> beforeClose = null)
 		{
 			List<Form> closed = new List<Form>();
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -45,6 +46,8 @@ namespace Core.Tests
 					if (form.Modal)
 					{
 						closed.Add(form);
+						if (beforeClose != null)
+							beforeClose(form);
 						form.Close();
 					}
 				}

@@ -51,11 +51,15 @@ namespace Core.Tests
 		public void NotesAreSavedReadBackAndFound()
 		{
 			Commentary notes = CommentaryCollection.Instance[0];
+			File.Delete(Config.NotesPath);
 			GeneralTools.AddUpdateANote(42, 2, "<b>first\tnote</b>");
+			Assert.Equal("<b>firstnote</b>", GeneralTools.GetANote(42, 2));
+			File.AppendAllText(Config.NotesPath, "x\t1\tbroken\n");
 			GeneralTools.AddUpdateANote(0, 0, "<i>Genesis note</i>");
 			GeneralTools.AddUpdateANote(42, 2, "<b>My note on John</b>");
 
 			Assert.Equal("<b>My note on John</b>", GeneralTools.GetANote(42, 2));
+			Assert.Equal("<i>Genesis note</i>", GeneralTools.GetANote(0, 0));
 			Assert.Equal("<b>My note on John</b>", notes.GetCommentaryHTML(42, 2));
 			Assert.Contains("You have not yet created a note", GeneralTools.GetANote(1, 0));
 
@@ -129,6 +133,7 @@ namespace Core.Tests
 			string html = search.SearchBooks(QueryType.AllWords, "God  loved", kjv);
 			Assert.Contains("(1 found)", html);
 			Assert.Contains("<a href='JOH+3:16'>JOH 3:16</a></td><td>For <span class=SearchResult>God</span> so <span class=SearchResult>loved</span>", html);
+			Assert.Contains("(1 found)", search.SearchBooks(QueryType.AllWords, "God" + new string(' ', 20) + "loved", kjv));
 			Assert.Contains("(2 found)", search.SearchBooks(QueryType.AnyWord, "light meek", kjv));
 			Assert.Contains("'the earth' (3 found)", search.SearchBooks(QueryType.ExactPhrase, "the earth", kjv));
 			Assert.Contains("(1 found)", search.SearchBooks(new[] { "40", "41" }, QueryType.AnyWord, "earth", kjv));

@@ -36,6 +36,8 @@ namespace Core.Common
 				frmError fErr = new frmError();
 				fErr.ErrorHTML = results;
 				fErr.ShowDialog();
+				// A modal form is not disposed when it closes, so it is released here.
+				fErr.Dispose();
             }
             finally
             {

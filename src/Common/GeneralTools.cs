@@ -390,9 +390,9 @@ namespace Core.Common
                 return;
             }
                         
-            // Names are tried in order: short names, then alternate short names, then upper-cased
-            // English long names. The first match wins, and the book number is the array index
-            // plus 1.
+            // Names are tried in order: short names, then upper-cased alternate short names, then
+            // upper-cased English long names. The first match wins, and the book number is the
+            // array index plus 1.
             for (int i=0; i<66; i++)
             {
                 if (myShortBookKey == Config.ShortBookNames[i])
@@ -404,9 +404,9 @@ namespace Core.Common
 
             if (BookID == -1)
             {
-                for (int i = 0; i < 65; i++)
+                for (int i = 0; i < 66; i++)
                 {
-                    if (myShortBookKey == Config.ShortBookNames2[i])
+                    if (myShortBookKey == Config.ShortBookNames2[i].ToUpper())
                     {
                         BookID = i + 1;
                         break;
@@ -555,9 +555,8 @@ namespace Core.Common
         }
 
         /// <summary>
-        /// Rewrites the whole notes file with this chapter's note inserted or replaced. The file
-        /// must already exist: if it doesn't, the read throws, the catch swallows it and nothing is
-        /// saved. Any error after CreateText leaves the file truncated.
+        /// Rewrites the whole notes file with this chapter's note inserted or replaced. A missing
+        /// file is started with this note. Any error after CreateText leaves the file truncated.
         /// </summary>
         public static void AddUpdateANote(int BookID,int ChapterID,string HTML)
         {
@@ -565,9 +564,13 @@ namespace Core.Common
             {
                 BookID += 1;
                 ChapterID += 1;
-                StreamReader sr = File.OpenText(Config.NotesPath);
-                string mySavedNotes = sr.ReadToEnd().Trim();
-                sr.Close();
+                string mySavedNotes = "";
+                if (File.Exists(Config.NotesPath))
+                {
+                    StreamReader sr = File.OpenText(Config.NotesPath);
+                    mySavedNotes = sr.ReadToEnd().Trim();
+                    sr.Close();
+                }
 
                 // The file is truncated here, before the old lines are written back. Only the copy
                 // already held in memory preserves them.
@@ -587,12 +590,12 @@ namespace Core.Common
                     foreach (string x in myNotes)
                     {
                         string[] myTemp = x.Split('\t');
-                        // Lines that don't have three fields are dropped on rewrite. A non-numeric
-                        // id jumps to the catch and loses the rest of the file.
-                        if (myTemp.Length == 3)
+                        // Lines that don't have three fields, or whose ids are not numbers, are
+                        // dropped on rewrite; the other lines are written back.
+                        int myBookID;
+                        int myChapterID;
+                        if (myTemp.Length == 3 && int.TryParse(myTemp[0], out myBookID) && int.TryParse(myTemp[1], out myChapterID))
                         {
-                            int myBookID = int.Parse(myTemp[0]);
-                            int myChapterID = int.Parse(myTemp[1]);
                             string myHTML = myTemp[2];
 
                             // Only the first line for a chapter is replaced. Later duplicates are
@@ -1162,8 +1165,8 @@ namespace Core.Common
         }
 
         /// <summary>
-        /// The result is start minus end, so it is negative when start is earlier. "yyyy" uses
-        /// 365-day years. Unrecognised codes give days.
+        /// The result is start minus end, so it is negative when start is earlier. "yyyy" and "q"
+        /// use 365-day years. Unrecognised codes give days.
         /// </summary>
         public static double DateDiff(string howtocompare, System.DateTime startDate, System.DateTime endDate)
         {
@@ -1190,8 +1193,8 @@ namespace Core.Common
                         diff = Convert.ToDouble(TS.TotalDays / 365.0);
                         break;
                     case "q":
-                        // As written, "q" is years divided by 4. For 730 days that gives 0.5.
-                        diff = Convert.ToDouble(TS.TotalDays / 365.0 / 4.0);
+                        // Four quarters a year, so 730 days give 8.
+                        diff = Convert.ToDouble(TS.TotalDays / 365.0 * 4.0);
                         break;
                     default:
                         diff = Convert.ToDouble(TS.TotalDays);

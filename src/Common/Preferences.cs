@@ -93,10 +93,11 @@ namespace Core.Common
 		private void LoadPreferencesFromXMLFile(string fileName)
 		{
 			System.Xml.XmlDocument myXMLDoc = new System.Xml.XmlDocument();
-			myXMLDoc.Load(fileName);
 
 			try
 			{
+				// A file that can't be read or parsed keeps every setting at its current value.
+				myXMLDoc.Load(fileName);
 				// Any missing element makes SelectSingleNode return null and throws, so every
 				// setting after it keeps its default; element order here matters for what survives
 				// an older file.
@@ -222,18 +223,24 @@ namespace Core.Common
 			// save the preferences to file
 			StreamWriter historyFile = File.CreateText(Config.MySearchHistoryPath);
 
-			if (mySearchHistory != null)
+			try
 			{
-				foreach (SearchHistory item in mySearchHistory)
+				if (mySearchHistory != null)
 				{
-					// Tabs and newlines are stripped from the HTML because they are the field and
-					// record separators of this file.
-					historyFile.WriteLine(
-						item.Query + "\t" + 
-						item.Html.Replace("\n", "").Replace("\t", "")); // don't remember the newlines or tab chars!
+					foreach (SearchHistory item in mySearchHistory)
+					{
+						// Tabs and line breaks are stripped from the HTML because they are the field
+						// and record separators of this file.
+						historyFile.WriteLine(
+							item.Query + "\t" + 
+							item.Html.Replace("\r", "").Replace("\n", "").Replace("\t", "")); // don't remember the newlines or tab chars!
+					}
 				}
 			}
-			historyFile.Close();
+			finally
+			{
+				historyFile.Close();
+			}
 		}
 		#endregion
 
@@ -618,7 +625,7 @@ namespace Core.Common
 		/// </summary>
 		public void RestoreBackup()
 		{
-			// Loads over the current values; a missing backup file throws from XmlDocument.Load.
+			// Loads over the current values; a missing or unreadable backup file changes nothing.
 			LoadPreferencesFromXMLFile(backupFile);
 		}
 		#endregion ##### Backupfunctions

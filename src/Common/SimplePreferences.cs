@@ -47,12 +47,18 @@ namespace Core.Common
 		{
 			// save the preferences to file
 			StreamWriter myFile = System.IO.File.CreateText(this.filePath);
-			IDictionaryEnumerator enu = ht.GetEnumerator();
-			while (enu.MoveNext())
+			try
 			{
-				myFile.WriteLine(enu.Key.ToString().ToUpper() + "\t" + enu.Value);
+				IDictionaryEnumerator enu = ht.GetEnumerator();
+				while (enu.MoveNext())
+				{
+					myFile.WriteLine(enu.Key.ToString().ToUpper() + "\t" + enu.Value);
+				}
 			}
-			myFile.Close();
+			finally
+			{
+				myFile.Close();
+			}
 		}
 
 		public string GetProperty(string Key, string Default)
@@ -99,14 +105,13 @@ namespace Core.Common
 					{
 						foreach(string item in f.Split((char)'\n'))
 						{
-							// A line whose tab is first (empty key) is skipped; a duplicate key
-							// throws from Hashtable.Add and aborts the rest of the load.
+							// A line whose tab is first (empty key) is skipped; of a duplicate key the
+							// last line wins.
 							if (item != "" &&
 								item.IndexOf((char)'\t') > 0)
 							{
-								// Keys are taken as written; only files saved by Save have them
-								// upper-cased to match lookups.
-								this.ht.Add(item.Split((char)'\t')[0], item.Split((char)'\t')[1].TrimEnd((char)'\r'));
+								// Keys are upper-cased, as Save writes them and lookups ask for them.
+								this.ht[item.Split((char)'\t')[0].ToUpper()] = item.Split((char)'\t')[1].TrimEnd((char)'\r');
 							}
 						}
 					}

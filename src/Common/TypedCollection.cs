@@ -78,8 +78,8 @@ namespace Core.Common
 			// sort list by property in descending order
 			Sort(propertyName, SortDirection.Desc);
 
-			// return first element so highest nr would be returned
-			return InnerList[0];
+			// return first element so highest nr would be returned; an empty list has none
+			return InnerList.Count > 0 ? InnerList[0] : null;
 		}
 
 		// search using property
@@ -199,8 +199,8 @@ namespace Core.Common
 			// sort list by property in descending order
 			Sort(propertyName, SortDirection.Desc);
 
-			// return first element so highest nr would be returned
-			return InnerList[0];
+			// return first element so highest nr would be returned; an empty list has none
+			return InnerList.Count > 0 ? InnerList[0] : null;
 		}
 
 		// search using property

@@ -105,8 +105,9 @@ namespace Core.Objects
                     tmpStr = tmpStr + bible.BibleNameShort + ",";
                 }
                 // This joins the short names with commas and splits them again. A short name that
-                // contains a comma turns into two entries. When the collection is empty, tmpStr is
-                // "" and Substring(0, -1) throws ArgumentOutOfRangeException.
+                // contains a comma turns into two entries. An empty collection gives an empty list.
+                if (tmpStr == "")
+                    return new string[0];
                 return tmpStr.Substring(0, tmpStr.Length - 1).Split(',');
             }
         }

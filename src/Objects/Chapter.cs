@@ -46,6 +46,7 @@ namespace Core.Objects
 		/// </summary>
 		public string GetChapterHTML()
 		{
+			string error = "";
 			try 
 			{
 				if (Common.Preferences.Instance.BibleCompareModeON)
@@ -63,8 +64,9 @@ namespace Core.Objects
 			}
 			catch (Exception e)
 			{
-				// A failure is shown in the page text, so the caller always gets a string back.
-				html = "Unable to get this chapter, please try again, it should work. "+e.Message;
+				// A failure is shown in the page text, so the caller always gets a string back. It
+				// is not kept in html, so the next call tries again.
+				error = "Unable to get this chapter, please try again, it should work. "+e.Message;
 			}
 
 			try
@@ -89,6 +91,8 @@ namespace Core.Objects
 			catch 
 			{}
 
+			if (error != "")
+				return error;
 			return html;
 		}
 
@@ -109,10 +113,11 @@ namespace Core.Objects
 				order by book,chapter,verse",bookID+1,ID+1);
 					 ds = Data.SqlHelper.ExecuteDataset(cn,CommandType.Text, storedproc);
 				}
-				catch(OleDbException)
+				catch(OleDbException queryError)
 				{
 					// An OleDbException here is taken to mean an older database without the
-					// highlight columns, so they are added and the query is retried once.
+					// highlight columns, so they are added and the query is retried once. If that
+					// fails too, the query's own error is passed on.
 					try
 					{
 						Data.SqlHelper.ExecuteNonQuery(cn,CommandType.Text, "alter table tblmain add column StartHighLight number,LengthHighLight number, ColorHighlight text(25), StartRed number,LengthRed number");
@@ -120,7 +125,7 @@ namespace Core.Objects
 					}
 					catch
 					{ 
-
+						throw queryError;
 					}
 				}
 
@@ -144,10 +149,9 @@ namespace Core.Objects
 						if (HighLightStart > 0)
 							sline1 = line.Substring(0,HighLightStart);
 						
-						// When the length reaches the end of the text, one character fewer is
-						// taken, so a verse of 10 characters with start 0 and length 10 marks
-						// characters 0 to 8.
-						if (HighLightLength < line.Length)
+						// A length past the end of the text, as a line selected with its verse
+						// number gives, takes one character fewer: the number's space.
+						if (HighLightLength <= line.Length)
 							sline2 = line.Substring(HighLightStart, HighLightLength);
 						else
 							sline2 = line.Substring(HighLightStart, HighLightLength-1);
@@ -329,7 +333,7 @@ namespace Core.Objects
 						{
 							if (cn != null)
 							{
-								string state = string.Format("State: {0}<br>{1}<br>{2}<br>{3}",
+								string state = string.Format("State: {0}<br>{1}<br>{2}",
 									Enum.GetName(typeof(ConnectionState),cn.State),
 									cn.ConnectionString, cn.DataSource);
 								// The connection state, string and data source are put into the
@@ -337,7 +341,7 @@ namespace Core.Objects
 								throw new ApplicationException(state,OpEx);
 							}
 						}
-						catch(OleDbException)
+						catch(OleDbException queryError)
 						{
 							try
 							{
@@ -346,7 +350,7 @@ namespace Core.Objects
 							}
 							catch
 							{ 
-
+								throw queryError;
 							}
 						}
 
@@ -381,7 +385,7 @@ namespace Core.Objects
 										line.Length > 0)
 										sline1 = line.Substring(0,HighLightStart);
 						
-									if (HighLightLength < line.Length)
+									if (HighLightLength <= line.Length)
 										sline2 = line.Substring(HighLightStart, HighLightLength);
 									else
 										sline2 = line.Substring(HighLightStart, HighLightLength-1);
@@ -393,12 +397,13 @@ namespace Core.Objects
 										sline1,ColorID, sline2,sline3);
 								}
 							}
-							// A row that fails to format is left out, which moves every later
-							// verse number down by one in FormatVerses.
 							verses.Add(line);
 							}
 							catch
 							{
+								// A row that fails to format keeps its place, without its highlight,
+								// so every later verse keeps its number in FormatVerses.
+								verses.Add(dr[0].ToString());
 							}
 						}
 						// An empty result is taken to mean the book is missing from this Bible; a

@@ -46,7 +46,7 @@ namespace Core.Objects
 				// Fills an empty slot with a new Chapter; this handler is not hooked to forward
 				// history events.
 				if (List[index] == null)
-					List.Insert(index, new Chapter(cn,bibleID, bookID,index));
+					List[index] = new Chapter(cn,bibleID, bookID,index);
 				return (Chapter)List[index];
 				
 			}

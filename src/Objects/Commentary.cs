@@ -196,6 +196,10 @@ namespace Core.Objects
 		{
 			try
 			{
+				// The cached pages name their books in the language they were built in, so a
+				// language change drops them all.
+				if(lastBibleLanguage!=Core.Common.Preferences.Instance.CurrentBibleLanguage)
+					cashe.Clear();
 				switch(comType)
 				{
 					case CommentaryType.TSK:
@@ -293,8 +297,7 @@ namespace Core.Objects
 
 		
 			// The language is recorded only after a full build. One language value is shared by
-			// all cached chapters, so after a language change the first rebuilt chapter updates it
-			// and earlier entries become valid again.
+			// all cached chapters; Initialize drops them when the language changes.
 			lastBibleLanguage=Core.Common.Preferences.Instance.CurrentBibleLanguage;
 			cashe[string.Format("{0}:{1}",bookID,chapterID)]=html;
 		}

@@ -38,10 +38,10 @@ namespace Core.Objects
 				{
 					if (!instanceFlag)
 					{
-						// Here the flag is set before construction; if the constructor throws,
-						// later calls return a null singleton.
-						instanceFlag = true;
+						// The flag is set after construction, so a constructor that throws is
+						// tried again on the next call.
 						singleton = new RefLinks();
+						instanceFlag = true;
 					}
 				}
 				return singleton;
@@ -76,8 +76,8 @@ namespace Core.Objects
 				// attribute and the opening tag.
 				string dta=string.Format("{0}:{1}:{2}'>", book, chapter, iRecordCount);
 				// Every verse always gets the Strong's link; the other links depend on the boolean
-				// flags for that row. The doubled apostrophe in the title is emitted literally.
-				sb.Append("<a title='Strong''s Numbers' href='REF|STR-");
+				// flags for that row. This title is in double quotes, as it holds an apostrophe.
+				sb.Append("<a title=\"Strong's Numbers\" href='REF|STR-");
 				sb.Append(dta);
 				sb.Append("STR</a> " );
 				

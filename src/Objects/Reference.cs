@@ -130,6 +130,10 @@ namespace Core.Objects
 
 		private void Initialize()
 		{
+			// The cached pages name their books in the language they were built in, so a language
+			// change drops them all.
+			if(this.lastBibleLanguage!=Preferences.Instance.CurrentBibleLanguage)
+				this.cashe.Clear();
 			switch(RefType)
 			{
 				case(ReferenceType.Normal):
@@ -224,8 +228,10 @@ namespace Core.Objects
 				html="<table class=MainVerse><tr><td><div class=GreyBox>Strong's Reference is a Verse-by-Verse tool. To enable, click the View menu, then choose the first menu item. <p>Please click the STR link under the verse of interest in the Bible Chapter view. Alternatively, you can use the Strong's Tool located under the Tools menu for more features.</div></td><tr></table>";
 
 				// Clears the Strong's names for the current key so the drop-down shows nothing for
-				// this placeholder page.
+				// this placeholder page, and the page for that key, so that asking for the verse
+				// again builds both anew.
 				namesCashe[string.Format("{0}:{1}:{2}",bookID,chapterID,verseID)]=null;
+				cashe[string.Format("{0}:{1}:{2}",bookID,chapterID,verseID)]=null;
 				return html;
 			}
 
@@ -246,6 +252,8 @@ namespace Core.Objects
 			this.verseID=VerseID;
 			this.uniqueIDOfResource="";
 
+			if(this.lastBibleLanguage!=Preferences.Instance.CurrentBibleLanguage)
+				this.cashe.Clear();
 			this.BuildStrongs();
 
 			return html;
@@ -623,9 +631,10 @@ namespace Core.Objects
 				entryTable+=string.Format("<tr><td nowrap><b>{0}</b></td><td>{1}</td></tr>",temp,dr[1]);
 			}
 
-			// Removing 6 characters drops the trailing " <b>·</b> " only up to "<b>·"; with no
-			// rows the text is cut back into "Matches:".
-			this.html=mainHTMLOut + matchTable.Substring(0,matchTable.Length-6) + "</td></tr>" + entryTable + "</table>";
+			// The trailing " <b>·</b> " separator, 10 characters, is dropped when there are rows.
+			if(ds.Tables[0].Rows.Count>0)
+				matchTable=matchTable.Substring(0,matchTable.Length-10);
+			this.html=mainHTMLOut + matchTable + "</td></tr>" + entryTable + "</table>";
 		}
 		
 		private void BuildStrongs()
@@ -844,11 +853,11 @@ namespace Core.Objects
 						}
 					}
 					this.lastBibleLanguage=Preferences.Instance.CurrentBibleLanguage;
-					// A single match sets matchTable to "", so the length test picks the branch
-					// that does not cut; more than 6 characters means the match list carries a
-					// trailing separator to trim.
-					if(matchTable.Length>6)
-						html=mainHTMLOut + matchTable.Substring(0,matchTable.Length-6) + "</td></tr>" + entryTable + "</table>";
+					// A single match sets matchTable to "" and no match leaves the bare heading, so
+					// only two or more matches carry the trailing " <b>·</b> " separator, 10
+					// characters, to trim.
+					if(ds.Tables[0].Rows.Count>1)
+						html=mainHTMLOut + matchTable.Substring(0,matchTable.Length-10) + "</td></tr>" + entryTable + "</table>";
 					else
 						html=mainHTMLOut + matchTable + "</td></tr>" + entryTable + "</table>";
 			}

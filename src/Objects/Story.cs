@@ -136,8 +136,10 @@ namespace Core.Objects
 					returnString=returnString+String.Format("<b>{0}:{1}</b> {2}<br>",Chapter,verse,verseBody);
 				}
 			}
-			catch
+			catch (Exception e)
 			{ 
+				// The failure text is kept and the reason added to it.
+				returnString += " " + e.Message;
 			}
 			return returnString;
 		}

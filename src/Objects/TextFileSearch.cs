@@ -38,8 +38,15 @@ namespace Core.Objects
 				// searched.
 				string sRegExp = string.Format(@"(.*?)[\!\?\.]");
 				Regex regExp = new Regex(sRegExp,options);
-				string input = sr.ReadToEnd();
-				sr.Close();
+				string input = "";
+				try
+				{
+					input = sr.ReadToEnd();
+				}
+				finally
+				{
+					sr.Close();
+				}
 				MatchCollection matches = regExp.Matches(input);
 				foreach(Match m in matches)
 				{

@@ -41,10 +41,9 @@ namespace Core.Search
             DataTable dt = null;
             try
             {
-                Query = Query.Replace("  ", " ");
-                Query = Query.Replace("  ", " ");
-                Query = Query.Replace("  ", " ");
-                Query = Query.Replace("  ", " ");
+                // Runs of spaces of any length become one, so no word between them is empty.
+                while (Query.IndexOf("  ") > -1)
+                    Query = Query.Replace("  ", " ");
                 Query = Query.Trim();
                 string[] QueryWords = Query.Split(' ');
 

@@ -167,7 +167,7 @@ namespace Core.UserControls
 
                 errpos = 5;
 
-                if (base.Nodes.Count < book) //if it doesn't match (eg. 1 chap bible)
+                if (base.Nodes.Count <= book) //if it doesn't match (eg. 1 chap bible)
                 {
                     book = 0;
                     chapter = 0;

@@ -294,8 +294,8 @@ namespace Core.UserControls
                 return;
             }
 
-            // All later tests compare against upper case. The ad-link branch reads e.URL instead,
-            // so the target address keeps its case.
+            // All later tests compare against upper case. The external-link branch reads e.URL
+            // instead, so the target address keeps its case.
             string url = e.URL.ToUpper().Trim();
             // An all-digit link becomes a reference. Example: "7225" becomes "REF|STR-7225".
             if (GeneralTools.IsNumeric(url))
@@ -323,8 +323,8 @@ namespace Core.UserControls
                 }
                 else
                 {
-                    // The upper-cased url is passed on with "LINK:" turned into "http:".
-                    GeneralTools.InternetRun(url.Replace("LINK:", "http:"));
+                    // The url is passed on as written, with "LINK:" turned into "http:".
+                    GeneralTools.InternetRun(e.URL.Trim().Replace("LINK:", "http:"));
                 }
                 return;
             }
@@ -332,8 +332,9 @@ namespace Core.UserControls
             // This runs only after the host check, so external links never reach VerseParse. It
             // passes when "+" is absent or before index 17, which admits the longest English long
             // book name ("II Thessalonians+"), and "|" is absent or at index 0, so "COM|..." and
-            // "REF|..." fall through. Example: "MATT 5:3" is parsed as a verse.
-            if (url.IndexOf("+") < 17 && url.IndexOf("|") < 1)
+            // "REF|..." fall through, as do in-page anchors ("#16"). Example: "MATT 5:3" is parsed
+            // as a verse.
+            if (url.IndexOf("+") < 17 && url.IndexOf("|") < 1 && !url.StartsWith("#"))
             {
                 VerseParse v = new VerseParse(url);
                 OnClickLink(this, new OnClickHTMLLinkEventArgs(url, HTMLTabPageType.Bible, v.Book, v.Chapter, v.Verse,"",""));

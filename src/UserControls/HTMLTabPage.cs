@@ -93,14 +93,22 @@ namespace Core.UserControls
                 {
                     html = new HtmlControl();
                 }
+                // The new control takes the old one's place as Controls[0], shown and hooked up
+                // as the constructor does it.
+                html.OnClickLink -= new OnClickLinkEventHandler(html_OnClickLink);
+                html.StatusTextChange -= new DWebBrowserEvents2_StatusTextChangeEventHandler(html_StatusTextChange);
+                this.Controls.Remove(html);
                 html = value;
+                html.OnClickLink += new OnClickLinkEventHandler(html_OnClickLink);
+                html.StatusTextChange += new DWebBrowserEvents2_StatusTextChangeEventHandler(html_StatusTextChange);
+                this.Controls.Add(html);
+                this.Controls.SetChildIndex(html, 0);
             }
         }
 
 
         /// <summary>
-        /// This reads Controls[0], not the html field. The two differ once the HTML or HTMLControl
-        /// setters put a new control in the field, because that control is never added to Controls.
+        /// This reads Controls[0], which is the control in the html field.
         /// </summary>
         public Janus.Windows.UI.CommandBars.UIContextMenu HTMLControlContextMenu
         {

@@ -35,6 +35,9 @@ namespace Core.UserControls
             this.fswWatcher.IncludeSubdirectories = true;
             this.fswWatcher.SynchronizingObject = this;
             this.fswWatcher.Changed += new System.IO.FileSystemEventHandler(this.fswWatcher_Changed);
+            this.fswWatcher.Created += new System.IO.FileSystemEventHandler(this.fswWatcher_Changed);
+            this.fswWatcher.Deleted += new System.IO.FileSystemEventHandler(this.fswWatcher_Changed);
+            this.fswWatcher.Renamed += new System.IO.RenamedEventHandler(this.fswWatcher_Changed);
             // 
             // RecursiveFolderTree
             // 
@@ -82,7 +85,7 @@ namespace Core.UserControls
             RecurseFill(RootFolder, ParentNode);
             // RecurseFill puts the root folder at the top. This loop lifts its children to top
             // level and drops it, so the root itself is never shown.
-            TreeNode temp = TopNode;
+            TreeNode temp = Nodes[0];
         	while (temp.Nodes.Count > 0)
 			{
 				// Always index 0, because each removal shifts the rest down.

@@ -221,7 +221,7 @@ namespace Core.UserControls.WebBrowserUI
 
 
         /// <summary>
-        /// Reads the body's inner HTML from the document whenever there is one; otherwise returns
+        /// Reads the body's inner HTML from the document whenever it has a body; otherwise returns
         /// the stored string. Any failure returns a fixed message text instead of throwing.
         /// </summary>
         public string Html
@@ -236,7 +236,8 @@ namespace Core.UserControls.WebBrowserUI
                     if (currentDoc != null)
                     {
                         currentBody = currentDoc.GetBody();
-                        html = currentBody.GetInnerHTML();
+                        if (currentBody != null)
+                            html = currentBody.GetInnerHTML();
                     }
                     result = html;
                 }
@@ -516,7 +517,7 @@ namespace Core.UserControls.WebBrowserUI
         {
             Point p = new Point(Control.MousePosition.X, Control.MousePosition.Y);
             p = this.PointToClient(p);
-            (ContextMenuToSet as UIContextMenu).Show(this.FindForm().ActiveControl, p);
+            (ContextMenuToSet as UIContextMenu).Show(this, p);
 
             //Cancel the HTML context menu
             throw new COMException("", 0);
