@@ -30,7 +30,7 @@ namespace Core.Common
 				// Each folder under the common app data path is created if absent; a failure is
 				// published and construction continues.
 				string folders = "Bibles,OkToDelete,Settings,backgrounds,Commentaries,References,maps,MyLibrary";
-				foreach (string folder in folders.Split((char)','))
+				foreach (string folder in folders.Split(','))
 				{
 					if (!Directory.Exists(Config.CommonAppDataPath + "\\" + folder))
 					{
@@ -203,13 +203,13 @@ namespace Core.Common
 
 				// One search per line as query, tab, HTML; a line with no tab throws on index 1
 				// and the rest of the file is skipped.
-				foreach(string item in data.Split((char)'\n'))
+				foreach(string item in data.Split('\n'))
 				{
 					if (item != "")
 					{
 						AddMySearchHistory(
-							item.Split((char)'\t')[0],
-							item.Split((char)'\t')[1]);
+							item.Split('\t')[0],
+							item.Split('\t')[1]);
 					}
 				}
 			}
@@ -655,18 +655,18 @@ namespace Core.Common
 						inF.Close();
 
 						DateTime d;
-						foreach(string item in data.Split((char)'\n'))
+						foreach(string item in data.Split('\n'))
 						{
 							try
 							{
 								// Lines without a valid date in the third field are skipped, and
 								// any bad line is ignored on its own without stopping the load.
 								if (item != "" &&
-									GeneralTools.IsDate(item.Split((char)'\t')[2]))
+									GeneralTools.IsDate(item.Split('\t')[2]))
 								{
-									int book = int.Parse(item.Split((char)'\t')[0]);
-									int chapter = int.Parse(item.Split((char)'\t')[1]);
-									d = DateTime.Parse(item.Split((char)'\t')[2]);
+									int book = int.Parse(item.Split('\t')[0]);
+									int chapter = int.Parse(item.Split('\t')[1]);
+									d = DateTime.Parse(item.Split('\t')[2]);
 
 									historyItems.Add(new Item(book, chapter, d));
 								}

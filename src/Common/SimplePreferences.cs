@@ -103,15 +103,15 @@ namespace Core.Common
 
 					if (f != "")
 					{
-						foreach(string item in f.Split((char)'\n'))
+						foreach(string item in f.Split('\n'))
 						{
 							// A line whose tab is first (empty key) is skipped; of a duplicate key the
 							// last line wins.
 							if (item != "" &&
-								item.IndexOf((char)'\t') > 0)
+								item.IndexOf('\t') > 0)
 							{
 								// Keys are upper-cased, as Save writes them and lookups ask for them.
-								this.ht[item.Split((char)'\t')[0].ToUpper()] = item.Split((char)'\t')[1].TrimEnd((char)'\r');
+								this.ht[item.Split('\t')[0].ToUpper()] = item.Split('\t')[1].TrimEnd('\r');
 							}
 						}
 					}

@@ -54,13 +54,13 @@ namespace Core.Objects
 		{
 			DirectoryInfo dir = new DirectoryInfo(Config.CommonAppDataPath + @"\References");
 			//Don't forget, if adding extra references here, increase the ordinals that follow.
-			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblEaston", (int)0));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblEaston", 0));
 			// All five built-in references share topics.BIX and differ only by table name, with
 			// fixed ordinals 0 to 4.
-			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblHitchcock", (int)1));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblNave", (int)2));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblSmith", (int)3));
-			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblTorrey", (int)4));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblHitchcock", 1));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblNave", 2));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblSmith", 3));
+			this.Add(new Reference(Config.CommonAppDataPath + @"\References\topics.BIX", "tblTorrey", 4));
             
 
 			// Ordinals for references found on disk start right after the five built-in ones and
@@ -110,7 +110,7 @@ namespace Core.Objects
 					return index;
 				}
 			}
-			return (int)-1;
+			return -1;
 		}
 		public  Reference this[int index] 
 		{

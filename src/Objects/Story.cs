@@ -102,7 +102,7 @@ namespace Core.Objects
 				// Stored ranges look like "5.3-12;6.1": ";" separates parts, "." splits chapter
 				// from verse, and "-" marks an end verse. "5.3-12" becomes "(chapter=5 and
 				// verse>=3 and verse<=12)".
-				string [] args = content.Split(char.Parse(";"));
+				string [] args = content.Split(';');
 				foreach (string arg in args)
 				{
 					string rowText=arg+ ") ";
@@ -164,7 +164,7 @@ namespace Core.Objects
 				
 				if(bCategory)
 				{
-					System.Windows.Forms.TreeNode node = new System.Windows.Forms.TreeNode(sTitle.ToString(), 0,1);	
+					System.Windows.Forms.TreeNode node = new System.Windows.Forms.TreeNode(sTitle, 0,1);	
 					//Tag of node is the grpID
 					node.Tag = "Group" + dr["grpID"].ToString();
 					tvStories.Nodes.Add(node);

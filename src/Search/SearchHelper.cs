@@ -300,7 +300,7 @@ namespace Core.Search
             string strFont = "BSTGreek";
             string colname = "GREEK";
 
-            if (((int)lang) == ((int)AncientLanguage.Hebrew))
+            if (lang == AncientLanguage.Hebrew)
             {
                 colname = "HEBREW";
                 strFont = "BSTHebrew";
@@ -356,7 +356,7 @@ namespace Core.Search
             string strDefTable = "GreekDef";
             string strFont = "BSTGreek";
 
-            if (((int)lang) == ((int)AncientLanguage.Hebrew))
+            if (lang == AncientLanguage.Hebrew)
             {
                 strFont = "BSTHebrew";
                 strDefTable = "HebDef";          
@@ -394,7 +394,7 @@ namespace Core.Search
             string strLanguage = "Greek";
             string strFont = "BSTGreek";
 
-            if (((int)lang) == ((int)AncientLanguage.Hebrew))
+            if (lang == AncientLanguage.Hebrew)
             {
                 strDefTable = "hebDef";
                 strLanguage = "Hebrew";

@@ -379,7 +379,7 @@ namespace Core.UserControls
             {
                 if (GeneralTools.IsNumeric(URL ))
                 {
-                    URL = "REF|STR-" + URL.ToString();
+                    URL = "REF|STR-" + URL;
                 }
 
                 if (URL.StartsWith("COM|") || URL.StartsWith("REF|"))

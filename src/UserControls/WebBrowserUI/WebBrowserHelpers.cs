@@ -94,7 +94,7 @@ namespace Core.UserControls.WebBrowserUI
             base.OnHandleCreated(e);
             this.DocumentComplete += new DWebBrowserEvents2_DocumentCompleteEventHandler(this.HtmlControl_DocumentComplete);
             this.BeforeNavigate2 += new DWebBrowserEvents2_BeforeNavigate2EventHandler(this.HtmlControl_BeforeNavigate2);
-            object objUrl = (object)0;
+            object objUrl = 0;
             object target = System.String.Empty;
             object postData = System.String.Empty;
             object header = System.String.Empty;
@@ -314,8 +314,8 @@ namespace Core.UserControls.WebBrowserUI
         /// </summary>
         private void HtmlControl_BeforeNavigate2(object sender, DWebBrowserEvents2_BeforeNavigate2Event e)
         {
-            string urlString = ((string)e.uRL).ToString();
-            string urlUpper = ((string)e.uRL).ToString().ToUpper();
+            string urlString = (string)e.uRL;
+            string urlUpper = ((string)e.uRL).ToUpper();
             // Local file URLs, .htm pages, about:blank itself and URLs with the checked suffix
             // always proceed, regardless of AllowHTTPCalls.
             if (urlUpper.StartsWith("FILE://") || urlUpper.EndsWith(".HTM") || urlUpper.EndsWith("9999") || urlUpper == "ABOUT:BLANK")
@@ -434,14 +434,14 @@ namespace Core.UserControls.WebBrowserUI
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public void ShowDialogPageSetup()
         {
-            object optional = (object)null;
+            object optional = null;
             this.ExecWB(SHDocVw.OLECMDID.OLECMDID_PAGESETUP, SHDocVw.OLECMDEXECOPT.OLECMDEXECOPT_DODEFAULT, ref optional, ref optional);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public void ShowDialogPrintPreview()
         {
-            object optional = (object)null;
+            object optional = null;
             this.ExecWB(SHDocVw.OLECMDID.OLECMDID_PRINTPREVIEW, SHDocVw.OLECMDEXECOPT.OLECMDEXECOPT_DODEFAULT, ref optional, ref optional);
         }
 
@@ -457,7 +457,7 @@ namespace Core.UserControls.WebBrowserUI
                 url = "about:blank";
             }
             this.url = url;
-            object objUrl = (object)0;
+            object objUrl = 0;
             object target = System.String.Empty;
             object postData = System.String.Empty;
             object header = System.String.Empty;
@@ -492,7 +492,7 @@ namespace Core.UserControls.WebBrowserUI
                     url = "about:blank";
                 }
                 this.url = url;
-                object objUrl = (object)0;
+                object objUrl = 0;
                 object target = (string)targetFrame;
                 object postDataObj = System.String.Empty;
                 object header = System.String.Empty;
@@ -571,7 +571,7 @@ namespace Core.UserControls.WebBrowserUI
                 throw new COMException("", 1 /*S_FALSE*/);
             }
             // Masks wParam to its low byte; e.g. 0x14E becomes 0x4E, Keys.N.
-            lpMsg.wParam &= (uint)0x000000FF;
+            lpMsg.wParam &= 0x000000FF;
             if (lpMsg.wParam == (int)(System.Windows.Forms.Keys.N) ||
                 lpMsg.wParam == (int)(System.Windows.Forms.Keys.P))
             {
