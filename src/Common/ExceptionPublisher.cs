@@ -205,8 +205,6 @@ namespace Core.Common
 
 			output += "Location: " + location + "\r";
 
-			Assembly oAssembly = Assembly.GetExecutingAssembly();
-
 			// This version comes from Config rather than the assembly, so it can differ from the
 			// one in the HTML report.
 			string version = Config.VersionNumber;

@@ -52,11 +52,7 @@ namespace Core.Common
         /// </summary>
         public static string ColorToHex(System.Drawing.Color actColor)
         {
-            String myReturnHex;
-
-            myReturnHex = "#" + IntToHex(actColor.R, 2) + IntToHex(actColor.G, 2) + IntToHex(actColor.B, 2);
-
-            return myReturnHex;
+            return "#" + IntToHex(actColor.R, 2) + IntToHex(actColor.G, 2) + IntToHex(actColor.B, 2);
         }
 
 
@@ -152,7 +148,7 @@ namespace Core.Common
                                 ProcessStartInfo pi = new ProcessStartInfo(tempFilename);
                                 pi.WindowStyle = ProcessWindowStyle.Minimized;
                                 pi.UseShellExecute = true;
-                                Process p = Process.Start(pi);
+                                Process.Start(pi);
                                 Application.DoEvents();
                             }
                         }
@@ -644,7 +640,6 @@ namespace Core.Common
                 {
                     Directory.CreateDirectory(myTempPath);
                 }
-                Random theRandom = new Random();
                 string myFilePath = String.Format(@"{0}\{1}.htm", myTempPath, Guid.NewGuid().ToString());
 
                 Encoding myEncoding = Encoding.Default;
@@ -711,7 +706,6 @@ namespace Core.Common
                 {
                     Directory.CreateDirectory(myTempPath);
                 }
-                Random theRandom = new Random();
 
                 string myContentPath = Path.Combine(myTempPath, "CONTENT.HTM");
 
@@ -804,7 +798,7 @@ namespace Core.Common
 
             if (Preferences.Instance.BackgroundImage != "")
             {
-                myBackground = string.Format("BACKGROUND-IMAGE: url(file:///{0})", Preferences.Instance.BackgroundImage); ;
+                myBackground = string.Format("BACKGROUND-IMAGE: url(file:///{0})", Preferences.Instance.BackgroundImage);
             }
 
 
@@ -1351,9 +1345,7 @@ namespace Core.Common
                 Random rnd = new Random(seed);
                 string myPage = adPages[rnd.Next(0, adPages.Length)];
 
-                string myFrame = "";
-                myFrame = string.Format("<iframe \r\nsrc='http://www.cdoffer.example/Products/AdProviders/{0}'\r\nFRAMEBORDER=no\r\nscrolling=no\r\nstyle='background:#eeeeee; border:0px; margin:0px; width:100%; height:23px; padding:0px;'></iframe>", myPage);
-                return myFrame;
+                return string.Format("<iframe \r\nsrc='http://www.cdoffer.example/Products/AdProviders/{0}'\r\nFRAMEBORDER=no\r\nscrolling=no\r\nstyle='background:#eeeeee; border:0px; margin:0px; width:100%; height:23px; padding:0px;'></iframe>", myPage);
             }
 
             return TopAdText();

@@ -196,7 +196,7 @@ namespace Core.Objects
 
 			  string displaytext ="";
 			  string longbookname = Common.Config.LongBookNames(languageType)[bookID];
-			  string[] RefLinkText = new string[VersesMain.Count];;
+			  string[] RefLinkText = new string[VersesMain.Count];
 			  string mainSpace = "";
 			  string compareSpace = "";
 			 
@@ -526,8 +526,7 @@ namespace Core.Objects
 			// add a meta tag to for non English languages so we can see them
 			 if (BibleCollection.Instance[bibleID].MetaLangTagToAdd != "")
 			 {
-				 string s =  BibleCollection.Instance[bibleID].MetaLangTagToAdd + sb.ToString();
-				 html  =  s;
+				 html  =  BibleCollection.Instance[bibleID].MetaLangTagToAdd + sb.ToString();
 			 }
 			 else
 				 html  =  sb.ToString();

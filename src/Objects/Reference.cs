@@ -815,11 +815,8 @@ namespace Core.Objects
 			html="<table class='MainVerse'><tr><td><div class=GreyBox>To use the King James Names Dictionary either: <ul><li>Choose a word from the drop down list</li><li>-OR- type in the first few letters of the word into the drop downlist</li></ul></div></td></tr></table>";
 			if(word!="")
 			{
-				string sql="";
-	
 					// A prefix search; every name starting with the typed letters is listed.
-					sql="";
-					sql=string.Format(@"SELECT [Name],Definition
+					string sql=string.Format(@"SELECT [Name],Definition
 						from tblMain
 						where [Name] like'{0}%'",word.Replace("'","''"));
 				

@@ -78,8 +78,7 @@ namespace Core.UserControls
             }
             catch (NullReferenceException errNull)
             {
-                string str = "BibleTree {0} {1} {2} {3}";
-                throw new Exception(string.Format(str, bible, book, chapter, errpos), errNull);
+                throw new Exception(string.Format("BibleTree {0} {1} {2} {3}", bible, book, chapter, errpos), errNull);
             }
             finally
             {

@@ -233,7 +233,7 @@ namespace Core.UserControls
             {
                 FileInfo file;
                 file = new FileInfo(fullName);
-                return file.Name.Replace(".htm","").Replace(".txt", ""); ;
+                return file.Name.Replace(".htm","").Replace(".txt", "");
             }
         }
         public string FullName
