@@ -76,9 +76,6 @@ namespace Core.Common
 		Short
 	}
 
-	/// <summary>
-	/// Below must stay 0: Chapter.FormatVerses compares the value as an int with 0.
-	/// </summary>
 	public enum ReferenceLinkDisplayType
 	{
 		Below = 0,

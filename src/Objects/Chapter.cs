@@ -486,9 +486,7 @@ namespace Core.Objects
 							 sb.AppendFormat("<tr><td valign=top {2}><a name='#{0}'>{0}</a></td><td>{1}</td></tr>",verse, line,textdirection);
 						 else
 						 {
-							 // Display type 0 is compared as an integer and means the links go
-							 // below the verse.
-							 if ( (int)Common.Preferences.Instance.RefLinkDisplayType==0)
+							 if (Common.Preferences.Instance.RefLinkDisplayType == Common.ReferenceLinkDisplayType.Below)
 							 {
 								 //below the verse
 								 if (RefLinkText.Length >= verse)
