@@ -527,10 +527,10 @@ namespace Core.Common
                         string[] myTemp = x.Split('\t');
                         if (myTemp.Length == 3)
                         {
-                            int myVerse = int.Parse(myTemp[0]);
+                            int myBook = int.Parse(myTemp[0]);
                             int myChapter = int.Parse(myTemp[1]);
                             string HTML = myTemp[2];
-                            if (myVerse == BookID && myChapter == ChapterID)
+                            if (myBook == BookID && myChapter == ChapterID)
                             {
                                 return HTML;
                             }

@@ -524,13 +524,13 @@ namespace Core.Common
 				ArrayList items = new ArrayList();
 
 				Preferences setts = Preferences.Instance;				
-				int remanining = setts.MySearchHistoryItemsToRemember;
+				int remaining = setts.MySearchHistoryItemsToRemember;
 				int counter = 0;
 				// Newest first, capped at MySearchHistoryItemsToRemember, e.g. 15 stored with a
 				// cap of 10 returns the last 10 added; the stored list itself is not trimmed.
 				for (int i = mySearchHistory.Count; i > 0; i--)
 				{
-					if (counter < remanining)
+					if (counter < remaining)
 					{						
 						// add the current one at the end as we're going backwards to the beginning
 						items.Add(mySearchHistory[i-1]);
@@ -729,7 +729,7 @@ namespace Core.Common
 				try
 				{
 
-					int remanining = Preferences.Instance.MyHistoryItemsToRemeber;
+					int remaining = Preferences.Instance.MyHistoryItemsToRemeber;
 					int counter = 0;
 					int totalSize = this.historyItems.Count;
 					// save the preferences to file
@@ -741,7 +741,7 @@ namespace Core.Common
 						counter++;
 						// Only the newest entries are written, e.g. 120 items with a limit of 100
 						// writes items 21 to 120; the in-memory list keeps all of them.
-						if (counter > totalSize - remanining)
+						if (counter > totalSize - remaining)
 						{
 							// Dates are kept without time, so the time of day is lost on reload.
 							historyFile.WriteLine(String.Format("{0}\t{1}\t{2}", item.Book, item.Chapter, item.DateAdded.ToShortDateString()));

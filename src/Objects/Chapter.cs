@@ -580,8 +580,8 @@ namespace Core.Objects
 			// Each non-empty line of the selection is matched to a verse and highlighted on its
 			// own; a later line for the same verse replaces an earlier one.
 			TextHighlighted = TextHighlighted.Replace("\r","");
-			string[] authors = TextHighlighted.Split('\n');
-			foreach (string line in authors)
+			string[] lines = TextHighlighted.Split('\n');
+			foreach (string line in lines)
 			{
 				if (line.Trim() !="")
 					ProcessHighLightLine(line.Trim(),HighlightColorID);

@@ -278,7 +278,7 @@ namespace Core.Objects
 				string refParam=string.Format("{0}+{1}:",Config.ShortBookNames[this.bookID],chapterID+1);
 				string mainHTMLOut="";
 				string shortcuts="";
-				string verseIds="";
+				string topicIds="";
 				Hashtable verses=new Hashtable();
 
 				this.html="";
@@ -331,19 +331,19 @@ namespace Core.Objects
 						string[] strs=((string)dr[0]).Split('|');
 						foreach(string strTopicID in strs)
 						{
-							verseIds+=strTopicID+",";
+							topicIds+=strTopicID+",";
 						}
 					}
 
-					if(verseIds.Length>0)
+					if(topicIds.Length>0)
 					{
 
 						// Drop the trailing comma from the list built above.
-						verseIds=verseIds.Substring(0,verseIds.Length-1);
+						topicIds=topicIds.Substring(0,topicIds.Length-1);
 						sql=string.Format(@"SELECT {0}.TopicID, TblTopic.Topic, {0}.Description, {0}.ID
                   FROM {0} INNER JOIN TblTopic ON {0}.TopicID = TblTopic.TopicID
                   where {0}.ID in ({1})
-                  order by {0}.ID;",this.tableName,verseIds);
+                  order by {0}.ID;",this.tableName,topicIds);
 						
 						DataSet ds1=SqlHelper.ExecuteDataset(cn,CommandType.Text,sql);
 				
@@ -652,8 +652,8 @@ namespace Core.Objects
 
                     return;
                 }
+                string[] numbers = null;
                 string[] words = null;
-                string[] chapters = null;
                 string mainHTMLOut = "";
                 string strBook = "";
                 ArrayList names = new ArrayList();
@@ -685,22 +685,22 @@ namespace Core.Objects
 
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    words = dr[0].ToString().Split(',');
-                    chapters = dr[1].ToString().Split(',');
+                    numbers = dr[0].ToString().Split(',');
+                    words = dr[1].ToString().Split(',');
                     break;
                 }
 
-                if (words != null)
+                if (numbers != null)
                 {
-                    int q = words.Length;
+                    int q = numbers.Length;
                     // Take the shorter of the two lists so every drop-down entry has a number
                     // beside it; e.g. 5 numbers and 4 words gives 4 names.
-                    if (q > chapters.Length)
-                        q = chapters.Length;
+                    if (q > words.Length)
+                        q = words.Length;
 
                     for (int i = 0; i < q; i++)
                     {
-                        names.Add(chapters[i]);
+                        names.Add(words[i]);
                     }
                 }
 
@@ -719,13 +719,13 @@ namespace Core.Objects
                     tableName = "BSTHebrew";
                 }
 
-                for (int i = 0; i < words.Length; i++)
+                for (int i = 0; i < numbers.Length; i++)
                 {
-                    if (words[i].Trim() != "")
+                    if (numbers[i].Trim() != "")
                     {
                         sql = string.Format(@"SELECT top 1 Transliterated, Strong, Original, WordOrigin, Phonetic, PartofSpeech, HTMLDef
                   FROM {0}
-                  where strong = {1};", colName, words[i]);
+                  where strong = {1};", colName, numbers[i]);
 
                         ds = SqlHelper.ExecuteDataset(cn, CommandType.Text, sql);
 
@@ -733,17 +733,17 @@ namespace Core.Objects
                         {
                             DataRow dr = ds.Tables[0].Rows[0];
 
-                            string chapter = "";
+                            string word = "";
 
                             // The Strong's numbers and the word list can differ in length, so the
                             // title is left empty for numbers past the end of the word list.
-                            if (i < chapters.Length)
-                                chapter = GeneralTools.ToTitleCase(chapters[i]);
+                            if (i < words.Length)
+                                word = GeneralTools.ToTitleCase(words[i]);
 
                             // Two anchors are written, one named by the word with spaces removed
                             // and one by the Strong's number, so either one can be used as a jump
                             // target.
-                            mainHTMLOut += string.Format(@"<span class=Title><a name='{0}' title='{2}'>{1}: {2}</a><a name='{2}'></a></span>", chapter.Replace(" ", ""), chapter, dr["Strong"]);
+                            mainHTMLOut += string.Format(@"<span class=Title><a name='{0}' title='{2}'>{1}: {2}</a><a name='{2}'></a></span>", word.Replace(" ", ""), word, dr["Strong"]);
                             mainHTMLOut += string.Format(@"
 					<table class=MainVerse>
 					<tr>
@@ -760,7 +760,7 @@ namespace Core.Objects
 
                             mainHTMLOut += string.Format(@"
 					<br><span class=title>KJV Word Count ({0} #{1})</span>
-                    <table border=0>", chapter, dr["strong"]);
+                    <table border=0>", word, dr["strong"]);
 
                             foreach (DataRow dr1 in ds1.Tables[0].Rows)
                             {

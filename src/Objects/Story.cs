@@ -79,7 +79,7 @@ namespace Core.Objects
 			return strReturn;
 		}
 
-		private string GetStory(int bookID, int storyID, string book)
+		private string GetStory(int gospelID, int storyID, string gospelName)
 		{
 			string returnString ="Unable to Get story. Please try again.";
 			try
@@ -89,16 +89,16 @@ namespace Core.Objects
 				string content="";
 				foreach (DataRow dr in rs.Tables[0].Rows)
 				{
-					// Column index bookID-1 relies on the select listing the gospels in the order
+					// Column index gospelID-1 relies on the select listing the gospels in the order
 					// matthew, mark, luke, john.
-					if(dr[bookID-1]== System.DBNull.Value || dr[bookID-1].ToString()=="")
+					if(dr[gospelID-1]== System.DBNull.Value || dr[gospelID-1].ToString()=="")
 					{
-						return "Story not recorded by " + book;
+						return "Story not recorded by " + gospelName;
 					}
-					content=dr[bookID-1].ToString();
+					content=dr[gospelID-1].ToString();
 				}
 				// Gospel 1 to 4 becomes book number 40 to 43.
-				strSQL="select id, chapter,verse,body from tblMain where book="+(39+bookID)+" and (";
+				strSQL="select id, chapter,verse,body from tblMain where book="+(39+gospelID)+" and (";
 				// Stored ranges look like "5.3-12;6.1": ";" separates parts, "." splits chapter
 				// from verse, and "-" marks an end verse. "5.3-12" becomes "(chapter=5 and
 				// verse>=3 and verse<=12)".

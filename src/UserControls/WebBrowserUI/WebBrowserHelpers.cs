@@ -94,13 +94,13 @@ namespace Core.UserControls.WebBrowserUI
             base.OnHandleCreated(e);
             this.DocumentComplete += new DWebBrowserEvents2_DocumentCompleteEventHandler(this.HtmlControl_DocumentComplete);
             this.BeforeNavigate2 += new DWebBrowserEvents2_BeforeNavigate2EventHandler(this.HtmlControl_BeforeNavigate2);
-            object objUrl = 0;
+            object objFlags = 0;
             object target = System.String.Empty;
             object postData = System.String.Empty;
             object header = System.String.Empty;
 
 
-            this.Navigate("about:blank", ref objUrl, ref target, ref postData, ref header);
+            this.Navigate("about:blank", ref objFlags, ref target, ref postData, ref header);
 
             // DelayedInitialize is queued for a later message loop pass rather than run inside
             // handle creation.
@@ -457,14 +457,14 @@ namespace Core.UserControls.WebBrowserUI
                 url = "about:blank";
             }
             this.url = url;
-            object objUrl = 0;
+            object objFlags = 0;
             object target = System.String.Empty;
             object postData = System.String.Empty;
             object header = System.String.Empty;
 
             try
             {
-                base.Navigate(url, ref objUrl, ref target, ref postData, ref header);
+                base.Navigate(url, ref objFlags, ref target, ref postData, ref header);
             }
             catch (System.Runtime.InteropServices.COMException exc)
             {
@@ -492,12 +492,12 @@ namespace Core.UserControls.WebBrowserUI
                     url = "about:blank";
                 }
                 this.url = url;
-                object objUrl = 0;
+                object objFlags = 0;
                 object target = (string)targetFrame;
                 object postDataObj = System.String.Empty;
                 object header = System.String.Empty;
 
-                base.Navigate(url, ref objUrl, ref target, ref postDataObj, ref header);
+                base.Navigate(url, ref objFlags, ref target, ref postDataObj, ref header);
             }
             catch (System.Windows.Forms.AxHost.InvalidActiveXStateException eie)
             {
