@@ -10,7 +10,7 @@ using Xunit;
 namespace Core.Tests
 {
 	/// <summary>
-	/// The rules of the Jet stand-in that the data jobs rest on.
+	/// The rules of the Jet stand-in that the object model's queries rest on.
 	/// </summary>
 	[Collection("Core")]
 	public class JetTests
