@@ -162,7 +162,7 @@ namespace Core.UserControls.WebBrowserUI
                     {
                         UIActivate();
                         body.SetInnerHTML(value);
-                        IHTMLStyleSheetsCollection sheets = (IHTMLStyleSheetsCollection)doc.GetStyleSheets();
+                        IHTMLStyleSheetsCollection sheets = doc.GetStyleSheets();
                         // Only presence matters, so the loop stops at the first sheet.
                         Boolean hasSheets = false;
                         foreach (IHTMLStyleSheet sheet in sheets)
